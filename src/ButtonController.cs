@@ -98,6 +98,7 @@ public class ButtonController : InputBase
 	}
 	public void PlayButton()
 	{
+		SceneLoader.SwitchToScene(Scenes.Playground);
 	}
 	
 	public void GoToCheckOutButton()
@@ -146,14 +147,17 @@ public class ButtonController : InputBase
 
 	public void MenuButton()
 	{
+		SceneLoader.SwitchToScene(Scenes.MainMenu);
 	}
 
 	public void RestartButton()
 	{
+		SceneLoader.SwitchToScene(Scenes.Playground);
 	}
 
 	public void PurchaseButton()
 	{
+		OBTAVEL.IAP.BillingManager.Purchase(Products.SKU_GEORGE_HELPER);
 	}
 
 	public void StoreButton()

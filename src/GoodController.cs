@@ -389,11 +389,23 @@ public class GoodController : InputBase
             AudioController.PlaySound(name, StreamGroup.VOICE);
         }
         }
-        if (PlaygroundController.Instance.gameState == GameStates.Playing || PlaygroundController.Instance.gameState == GameStates.PlayingOpenUi)
+        // While the trolley tutorial holds the round paused, the tap on the good its finger shows
+        // is taken as in play; the tap on a good in the trolley view is the tutorial's last step.
+        bool isTutorialStep = PlaygroundController.Instance.isTutorial && PlaygroundController.Instance.gameState == GameStates.Paused;
+        if (PlaygroundController.Instance.gameState == GameStates.Playing || PlaygroundController.Instance.gameState == GameStates.PlayingOpenUi || isTutorialStep)
         {
             if (PlaygroundController.Instance.isTouchEnabled)
             {
                 TouchAction(Characters.Hippo);
+                if (isTutorialStep)
+                {
+                    PlaygroundController.Instance.trolleyTutorial.isNextStep = true;
+                    if (isInTrolley)
+                    {
+                        PlaygroundController.Instance.isTutorial = false;
+                        PlaygroundController.Instance.trolleyTutorial.Hide();
+                    }
+                }
             }
         }
         // Always claims the touch, even when the game state or disabled touch stopped the action.

@@ -856,6 +856,7 @@ public partial class PlaygroundController : MonoBehaviour
 
         list.gameObject.SetActive(true);
         faderForLists.DOFade(0.4f, 0.5f).SetEase(Ease.Linear);
+        list.ShowList();
         list.ShowResult(sprites, results, personage);
     }
 

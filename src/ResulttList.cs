@@ -53,8 +53,9 @@ public class ResulttList : MonoBehaviour {
     }
 
     /// <summary>
-    /// Three branches: George with an empty basket plays a voice line then continues; a non-empty
-    /// basket animates each item; an empty basket otherwise reports through Mom only when this list
+    /// Three branches: the hippo with an empty basket plays a voice line then continues to George's
+    /// list; a non-empty basket animates each item, then the hippo's list continues to George's and
+    /// George's ends through Mom; an empty basket otherwise reports through Mom only when this list
     /// belongs to George.
     /// </summary>
     public void ShowResult(List<Sprite> goods, List<int> val, Characters character) {
@@ -64,7 +65,7 @@ public class ResulttList : MonoBehaviour {
         int j = 0;
         int numS = 1;
 
-        if (character == Characters.George && goods.Count == 0) {
+        if (character == Characters.Hippo && goods.Count == 0) {
             TweenCallback addCall = delegate () {
                 // PlaySound's return value is used as the delay, so ContinueResult fires once the
                 // clip has finished.
@@ -120,7 +121,7 @@ public class ResulttList : MonoBehaviour {
 
                         // Runs once, after the last object reveal, and moves on 2 s later.
                         if (k >= goods.Count) {
-                            if (character == Characters.George) {
+                            if (character == Characters.Hippo) {
                                 DOVirtual.DelayedCall(2, delegate () {
                                     PlaygroundController.Instance.ContinueResult();
                                 });

@@ -65,7 +65,7 @@ public class TimerController : MonoBehaviour
 
     private static Tween hiddenTime;
 
-    public static Timer AddTimer(float time, System.Action action, bool loop)
+    public static Timer AddTimer(float time, System.Action action, bool loop = true)
     {
         Timer t = new Timer(time, action, loop);
         timers.Add(t);
@@ -106,6 +106,18 @@ public class TimerController : MonoBehaviour
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// Runs the dial for time seconds: the arrow makes one turn while backIndicator empties, then
+    /// OnFinishTimer is raised.
+    /// </summary>
+    public void StartTimer(float time)
+    {
+        timer = DOTween.Sequence()
+            .Append(arrow.transform.DORotate(new Vector3(0f, 0f, -360f), time, RotateMode.FastBeyond360).SetEase(Ease.Linear))
+            .Join(backIndicator.DOFillAmount(0f, time).SetEase(Ease.Linear))
+            .OnComplete(() => OnFinishTimer());
     }
 
     public void ActiveVisibleTimer(bool isShow)

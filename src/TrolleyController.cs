@@ -330,6 +330,9 @@ public class TrolleyController : InputBase {
   /// Returns true even when the trolley is empty and nothing toggles.
   /// </summary>
   public override bool OnTouchDown (Vector2 point) {
+    // The trolley tutorial's step on the trolley waits for this tap.
+    if (PlaygroundController.Instance.isTutorial && PlaygroundController.Instance.gameState == GameStates.Paused)
+      PlaygroundController.Instance.trolleyTutorial.isNextStep = true;
     if (this.goodsInTrolley.Count > 0) {
       this.ToggleUI();
     }

@@ -109,6 +109,8 @@ namespace DordeTia
 							m_buttonRateIsPress = true;
 							string _PAckName = "market://details?id=" + AppPackageNAme;
                             Application.OpenURL(_PAckName);
+                            // Rated: the window is not due again (f_ShowAtempt).
+                            f_IsRate();
                             
                             
                         }

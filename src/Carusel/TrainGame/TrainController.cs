@@ -118,7 +118,7 @@ namespace Carusel.TrainGame
                     TimerController.AddTimer(10f, () =>
                     {
                         ParkController.Instance.ActiveExitButton();
-                    });
+                    }, false);
                 }
             }
         }
