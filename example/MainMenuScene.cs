@@ -74,14 +74,19 @@ public static class MainMenuScene
         button.click_sound = global::Build.Clip("click");
     }
 
-    // DordeTia.CK_RateUs: the window waits above the screen (its start position) and slides to y 0.
-    // Stars, OK and exit are found by Physics.Raycast, so they have 3D box colliders and tags;
-    // the stars are named by their index.
+    // DordeTia.CK_RateUs, the rate-us prefab that RateMeModule makes the program's one window from
+    // (it keeps itself across scenes). The window waits above the screen (its start position) and
+    // slides to y 0. Stars, OK and exit are found by Physics.Raycast, so they have 3D box colliders
+    // and tags; the stars are named by their index.
     private static void RateUs()
     {
-        SpriteRenderer window = global::Build.Sprite("RateUs", null, 0, 12, 8, 6, false, 20);
-        window.transform.position = new Vector3(0, 12, -1);
-        CK_RateUs rate = window.gameObject.AddComponent<CK_RateUs>();
+        GameObject prefab = Host.Prefab("RateUs");
+        Host.RegisterResource("RateUs", prefab);
+        prefab.transform.position = new Vector3(0, 12, -1);
+        SpriteRenderer window = prefab.AddComponent<SpriteRenderer>();
+        window.sprite = Host.Sprite("RateUs", 8, 6);
+        window.sortingOrder = 20;
+        CK_RateUs rate = prefab.AddComponent<CK_RateUs>();
         rate.AppPackageNAme = "com.example.supermarket";
         rate.m_isUseDakrPlane = true;
         rate.ShowCount = 0;

@@ -22,39 +22,47 @@ public static class Program
             UnityEngine.Random.InitState(int.Parse(args[2], Inv));
         }
 
-        Host.RegisterScene("MainMenu", MainMenuScene.Build);
-        Host.RegisterScene("Playground", PlaygroundScene.Build);
-        Host.RegisterScene("Carousels", CarouselsScene.Build);
-        SceneManager.LoadScene(args[0]);
-        Host.Step();
+        Start(args[0]);
 
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (w.Length == 0)
-            {
-                continue;
-            }
-            if (w[0] == "quit")
+            if (line.Trim() == "quit")
             {
                 break;
             }
             try
             {
-                Command(w);
+                Command(line);
             }
             catch (Exception e)
             {
                 Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
             }
         }
+        // As a player quitting the app: saved preferences are written.
+        PlayerPrefs.Save();
         return 0;
     }
 
-    private static void Command(string[] w)
+    // Registers the three scene builders and loads the named scene.
+    public static void Start(string scene)
     {
-        if (w[0] == "wait" && w.Length == 2)
+        Host.RegisterScene("MainMenu", MainMenuScene.Build);
+        Host.RegisterScene("Playground", PlaygroundScene.Build);
+        Host.RegisterScene("Carousels", CarouselsScene.Build);
+        SceneManager.LoadScene(scene);
+        Host.Step();
+    }
+
+    // One typed command.
+    public static void Command(string line)
+    {
+        string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0)
+        {
+        }
+        else if (w[0] == "wait" && w.Length == 2)
         {
             Host.Run(Num(w[1]));
         }
@@ -120,15 +128,23 @@ public static class Program
         return float.Parse(s, Inv);
     }
 
-    // The active scene object of that name (the last one found when several have it).
+    // The active scene object of that name; when several have it, one on the screen with an enabled
+    // collider, else one on the screen, else the last one found.
     private static GameObject Find(string name)
     {
         GameObject found = null;
+        int best = -1;
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
         {
             if (t.name == name && t.gameObject.activeInHierarchy)
             {
-                found = t.gameObject;
+                Collider2D c = t.GetComponent<Collider2D>();
+                int rank = !OnScreen(Camera.main.WorldToScreenPoint(t.position)) ? 0 : c != null && c.enabled ? 2 : 1;
+                if (rank >= best)
+                {
+                    found = t.gameObject;
+                    best = rank;
+                }
             }
         }
         if (found == null)
@@ -155,7 +171,7 @@ public static class Program
         return screen.x >= 0 && screen.x <= Screen.width && screen.y >= 0 && screen.y <= Screen.height;
     }
 
-    // A finger at world point from: down, then moved to world point to over ten frames (if given),
+    // A finger at world point from: down, then moved to world point to over thirty frames (if given),
     // held for hold seconds, then up.
     private static void Touch(Vector3 from, Vector3? to, float hold, string what)
     {
@@ -170,9 +186,9 @@ public static class Program
         Host.Step();
         if (to.HasValue)
         {
-            for (int i = 1; i <= 10; i++)
+            for (int i = 1; i <= 30; i++)
             {
-                Host.TouchMove(Vector3.Lerp(start, end, i / 10f));
+                Host.TouchMove(Vector3.Lerp(start, end, i / 30f));
                 Host.Step();
             }
         }
@@ -191,12 +207,19 @@ public static class Program
         SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
         if (sr != null)
         {
-            s += ", sprite " + (sr.sprite != null ? sr.sprite.name : "none") + ", color " + C(sr.color);
+            s += ", sprite " + (sr.sprite != null ? sr.sprite.name : "none") + ", color " + C(sr.color)
+                + ", layer " + sr.sortingLayerName + " " + sr.sortingOrder;
         }
         Image image = go.GetComponent<Image>();
         if (image != null)
         {
-            s += ", image " + (image.sprite != null ? image.sprite.name : "none") + ", color " + C(image.color);
+            s += ", image " + (image.sprite != null ? image.sprite.name : "none") + ", color " + C(image.color)
+                + ", fill " + image.fillAmount.ToString("0.##", Inv);
+        }
+        Spine.TrackEntry entry = go.GetComponent<Spine.Unity.SkeletonAnimation>()?.AnimationState.GetCurrent(0);
+        if (entry != null)
+        {
+            s += ", animation " + entry.Animation.name;
         }
         Text text = go.GetComponent<Text>();
         if (text != null)

@@ -61,6 +61,10 @@ public class ButtonController : InputBase
 
     public void Init()
     {
+        if (type == Button.Sounds || type == Button.Music)
+        {
+            is_enabled = !AudioController.IsMuted(type == Button.Sounds ? StreamGroup.FX : StreamGroup.MUSIC);
+        }
         ButtonUp();
     }
 
@@ -80,6 +84,11 @@ public class ButtonController : InputBase
 
     public void SoundsButton()
     {
+        bool mute = !AudioController.IsMuted(StreamGroup.FX);
+        AudioController.Mute(StreamGroup.FX, mute);
+        AudioController.Mute(StreamGroup.VOICE, mute);
+        SwitchRadio(!mute);
+        ButtonUp();
     }
 
     public void ReplayButton()
@@ -89,7 +98,10 @@ public class ButtonController : InputBase
 
     public void MusicButton()
     {
-    
+        bool mute = !AudioController.IsMuted(StreamGroup.MUSIC);
+        AudioController.Mute(StreamGroup.MUSIC, mute);
+        SwitchRadio(!mute);
+        ButtonUp();
     }
 
 	public void MoreGamesButton()

@@ -9,7 +9,7 @@ namespace OBTAVEL_Tutorials
     /// </summary>
     public static class FingerManager
     {
-        public const string FingerPrefab = "Finger";
+        private const string FingerPrefab = "Finger";
 
         private static GameObject prefab;
         private static readonly List<Finger> fingers = new List<Finger>();

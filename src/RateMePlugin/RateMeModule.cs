@@ -9,7 +9,7 @@ namespace RateMePlugin
     /// </summary>
     public static class RateMeModule
     {
-        public const string WindowPrefab = "RateUs";
+        private const string WindowPrefab = "RateUs";
 
         /// <summary>
         /// Each call counts a showing (CK_RateUs.Init). force_show shows the window now; otherwise

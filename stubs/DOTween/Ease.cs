@@ -1,4 +1,4 @@
-// Stand-in for DOTween: Ease, LoopType, PathType, PathMode and the easing curves.
+// Stand-in for DOTween: Ease, LoopType, PathType, PathMode, RotateMode and the easing curves.
 using System;
 
 namespace DG.Tweening
@@ -30,6 +30,11 @@ namespace DG.Tweening
     public enum PathMode
     {
         Full3D
+    }
+
+    public enum RotateMode
+    {
+        FastBeyond360
     }
 
     static class EaseCurve

@@ -80,6 +80,12 @@ namespace DG.Tweening
                 () => Vector3.Distance(from, to));
         }
 
+        // FastBeyond360: straight from the current angles to endValue, however far (-360 on z is one whole turn).
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
+        {
+            return To(target, duration, () => target.eulerAngles, v => target.rotation = Quaternion.Euler(v), endValue);
+        }
+
         static float Shortest(float delta)
         {
             delta %= 360f;

@@ -108,15 +108,6 @@ namespace DG.Tweening
             if (sequence == null) Kill();
         }
 
-        internal void Rewind()
-        {
-            completedLoops = 0;
-            if (started) Render(0f);
-            delayElapsed = 0;
-            position = 0;
-            complete = false;
-        }
-
         public void Kill(bool complete = false)
         {
             if (!active) return;
@@ -236,15 +227,15 @@ namespace DG.Tweening
 
         public Sequence Append(Tween t)
         {
-            return Insert(duration, t);
+            return Add(duration, t);
         }
 
         public Sequence Join(Tween t)
         {
-            return Insert(lastStart, t);
+            return Add(lastStart, t);
         }
 
-        public Sequence Insert(float atPosition, Tween t)
+        Sequence Add(float atPosition, Tween t)
         {
             DOTween.tweens.Remove(t);
             t.sequence = this;
@@ -278,7 +269,7 @@ namespace DG.Tweening
                     continue;
                 }
                 if (local < times[i])
-                    throw new NotImplementedException("Sequence playing backwards (Yoyo)");
+                    throw new NotImplementedException("Sequence with loops");
                 if (local > times[i] || (local == children[i].FullDuration && !children[i].complete))
                 {
                     float dt = local - times[i];
@@ -292,11 +283,7 @@ namespace DG.Tweening
 
         protected override void OnLoopRestart()
         {
-            for (int i = children.Count - 1; i >= 0; i--)
-            {
-                children[i].Rewind();
-                times[i] = 0f;
-            }
+            throw new NotImplementedException("Sequence with loops");
         }
 
         internal override void KillChildren()
@@ -373,12 +360,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween
-        {
-            if (t != null) t.isSpeedBased = isSpeedBased;
-            return t;
-        }
-
         public static T SetAs<T>(this T t, TweenParams p) where T : Tween
         {
             if (t == null) return t;
@@ -396,21 +377,9 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null) t.onStart = action;
-            return t;
-        }
-
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
         {
             if (t != null) t.onUpdate = action;
-            return t;
-        }
-
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null) t.onStepComplete = action;
             return t;
         }
 
@@ -478,10 +447,10 @@ namespace DG.Tweening
             return new Sequence();
         }
 
-        public static int KillAll(bool complete = false)
+        public static int KillAll()
         {
             var all = tweens.ToArray();
-            foreach (var t in all) t.Kill(complete);
+            foreach (var t in all) t.Kill();
             return all.Length;
         }
 
@@ -511,8 +480,11 @@ namespace DG.Tweening
     {
         public static Tween DelayedCall(float delay, TweenCallback callback, bool ignoreTimeScale = true)
         {
-            return new Tweener(null, delay, null, e => { }, () => 0f)
-                .SetEase(Ease.Linear).SetUpdate(ignoreTimeScale).OnStepComplete(callback);
+            var t = new Tweener(null, delay, null, e => { }, () => 0f);
+            t.easeType = Ease.Linear;
+            t.isIndependentUpdate = ignoreTimeScale;
+            t.onStepComplete = callback;
+            return t;
         }
 
         public static Tweener Float(float from, float to, float duration, TweenCallback<float> onVirtualUpdate)

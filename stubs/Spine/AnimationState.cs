@@ -36,6 +36,13 @@ namespace Spine
             return entry;
         }
 
+        public TrackEntry GetCurrent(int trackIndex)
+        {
+            TrackEntry entry;
+            tracks.TryGetValue(trackIndex, out entry);
+            return entry;
+        }
+
         /// <summary>
         /// Queues the animation after the last entry of the track. delay is counted from that entry's start;
         /// 0 or less means when it ends (for a looping one, at its next loop end) plus delay.
@@ -140,6 +147,8 @@ namespace Spine
         /// </summary>
         public event AnimationState.TrackEntryDelegate End;
 
+        public Animation Animation { get { return animation; } }
+
         internal TrackEntry(Animation animation, bool loop)
         {
             this.animation = animation;
@@ -174,16 +183,18 @@ namespace Spine
 
         public Animation FindAnimation(string animationName)
         {
-            return new Animation(owner.AnimationLength(animationName));
+            return new Animation(animationName, owner.AnimationLength(animationName));
         }
     }
 
     public class Animation
     {
+        public string name;
         public float duration;
 
-        internal Animation(float duration)
+        internal Animation(string name, float duration)
         {
+            this.name = name;
             this.duration = duration;
         }
     }

@@ -48,6 +48,7 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
+            Host.Log("trigger " + name + " " + gameObject.name);
             m_Params[name] = true;
             Fire(name);
         }
@@ -115,112 +116,25 @@ namespace UnityEngine
         public float length { get { return m_Length; } }
     }
 
-    /// <summary>Plays silently in real (unscaled) time; Play and PlayOneShot log "play NAME".</summary>
+    /// <summary>Plays silently; Play logs "sound CLIP OBJECT" (the object the source sits on).</summary>
     public sealed class AudioSource : Behaviour
     {
-        [SerializeField] AudioClip m_Clip;
-        [SerializeField] bool m_Loop;
-        [SerializeField] float m_Volume = 1f;
-        [SerializeField] float m_Pitch = 1f;
-        [SerializeField] bool m_Mute;
-        bool m_Playing;
-        bool m_Paused;
-        double m_Start;
-        double m_PausedAt;
-        double m_OneShotEnd;
-
-        public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
-        public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-        public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
-        public bool mute { get { return m_Mute; } set { m_Mute = value; } }
-
-        double Duration { get { return m_Clip == null ? 0 : (m_Pitch == 0f ? double.PositiveInfinity : m_Clip.length / Math.Abs(m_Pitch)); } }
-
-        public bool isPlaying
-        {
-            get
-            {
-                if (!isActiveAndEnabled)
-                {
-                    return false;
-                }
-                double now = Time.s_UnscaledTime;
-                bool main = m_Playing && !m_Paused && (m_Loop || now < m_Start + Duration - Engine.Eps);
-                return main || now < m_OneShotEnd - Engine.Eps;
-            }
-        }
-
-        /// <summary>Playback position in seconds of the clip.</summary>
-        public float time
-        {
-            get
-            {
-                if (!m_Playing || m_Clip == null)
-                {
-                    return 0f;
-                }
-                double at = (m_Paused ? m_PausedAt : Time.s_UnscaledTime) - m_Start;
-                double played = at * Math.Abs(m_Pitch);
-                return (float)(m_Loop ? played % m_Clip.length : Math.Min(played, m_Clip.length));
-            }
-        }
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool mute { get; set; }
 
         public void Play()
         {
-            if (!isActiveAndEnabled)
+            if (clip != null)
             {
-                Debug.LogWarning("Can not play a disabled audio source");
-                return;
+                Host.Log("sound " + clip.name + " " + gameObject.name + (mute ? " (muted)" : ""));
             }
-            m_Paused = false;
-            m_Playing = m_Clip != null;
-            m_Start = Time.s_UnscaledTime;
-            if (m_Clip != null)
-            {
-                Host.Log("play " + m_Clip.name);
-            }
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip == null)
-            {
-                return;
-            }
-            if (!isActiveAndEnabled)
-            {
-                Debug.LogWarning("Can not play a disabled audio source");
-                return;
-            }
-            double end = Time.s_UnscaledTime + (m_Pitch == 0f ? double.PositiveInfinity : clip.length / Math.Abs(m_Pitch));
-            m_OneShotEnd = Math.Max(m_OneShotEnd, end);
-            Host.Log("play " + clip.name);
         }
 
         public void Stop()
         {
-            m_Playing = false;
-            m_Paused = false;
-            m_OneShotEnd = 0;
-        }
-
-        public void Pause()
-        {
-            if (m_Playing && !m_Paused)
-            {
-                m_Paused = true;
-                m_PausedAt = Time.s_UnscaledTime;
-            }
-        }
-
-        public void UnPause()
-        {
-            if (m_Paused)
-            {
-                m_Paused = false;
-                m_Start += Time.s_UnscaledTime - m_PausedAt;
-            }
         }
     }
 }

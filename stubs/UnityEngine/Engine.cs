@@ -627,7 +627,9 @@ namespace UnityEngine
                 }
                 return n;
             }
-            object copy = Activator.CreateInstance(t, true);
+            object copy = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             foreach (FieldInfo f in SerializedFields(t))
             {
                 f.SetValue(copy, CopyValue(f.GetValue(v), map));
@@ -991,11 +993,21 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (GameObject go in s_Objects.ToArray())
+            // OnDestroy may make new objects (singletons); they go too
+            for (int round = 0; round < 10; round++)
             {
-                if (!go.m_Destroyed && go.m_Transform.m_Parent == null)
+                bool any = false;
+                foreach (GameObject go in s_Objects.ToArray())
                 {
-                    DestroyNow(go);
+                    if (!go.m_Destroyed && go.m_Transform.m_Parent == null)
+                    {
+                        any = true;
+                        DestroyNow(go);
+                    }
+                }
+                if (!any)
+                {
+                    break;
                 }
             }
             s_Objects.Clear();

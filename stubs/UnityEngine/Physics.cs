@@ -33,6 +33,11 @@ namespace UnityEngine
                 return false;
             }
             Transform t = transform;
+            Vector3 s = t.lossyScale;
+            if (s.x == 0f || s.y == 0f)
+            {
+                return false;
+            }
             Vector3 local = t.InverseTransformPoint(new Vector3(point.x, point.y, t.position.z));
             return Contains(new Vector2(local.x - m_Offset.x, local.y - m_Offset.y));
         }
@@ -251,6 +256,11 @@ namespace UnityEngine
 
         internal override float Hit(Ray ray)
         {
+            Vector3 s = transform.lossyScale;
+            if (s.x == 0f || s.y == 0f)
+            {
+                return -1f;
+            }
             // In the box's local space the ray stays a line with the same parameter t.
             Vector3 o = transform.InverseTransformPoint(ray.origin) - m_Center;
             Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - m_Center - o;

@@ -69,6 +69,7 @@ namespace OBTAVEL.Audio
         private static AudioControllerBase instance;
         private readonly List<Sound> sounds = new List<Sound>();
         private readonly Dictionary<StreamGroup, GameObject> groups = new Dictionary<StreamGroup, GameObject>();
+        private readonly HashSet<StreamGroup> muted = new HashSet<StreamGroup>();
 
         protected static List<Sound> Sounds
         {
@@ -110,6 +111,24 @@ namespace OBTAVEL.Audio
             }
         }
 
+        /// <summary>
+        /// A muted group stays silent, also for sounds started later, until it is switched on again.
+        /// </summary>
+        public static void Mute(StreamGroup group, bool mute)
+        {
+            foreach (Sound s in Sounds)
+            {
+                if (s.group == group && s.source != null) s.source.mute = mute;
+            }
+            if (mute) instance.muted.Add(group);
+            else instance.muted.Remove(group);
+        }
+
+        public static bool IsMuted(StreamGroup group)
+        {
+            return Sounds != null && instance.muted.Contains(group);
+        }
+
         public static bool IsSoundPlaying(string name)
         {
             return Sounds.Exists(s => s.name == name && s.source != null);
@@ -149,8 +168,8 @@ namespace OBTAVEL.Audio
             sound.source.loop = sound.loop;
             sound.source.volume = sound.volume;
             sound.source.pitch = sound.pitch;
+            sound.source.mute = muted.Contains(sound.group);
             sound.source.Play();
-            Host.Log("sound " + sound.name + " " + sound.group);
         }
 
         private void End(Sound sound)
