@@ -4,26 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D
-    {
-        Force = 0,
-        Impulse = 1
-    }
-
-    public enum RigidbodyType2D
-    {
-        Dynamic = 0,
-        Kinematic = 1,
-        Static = 2
-    }
-
     public class Collider2D : Behaviour
     {
         [SerializeField] Vector2 m_Offset;
-        [SerializeField] bool m_IsTrigger;
 
-        public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
-        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
+        public Vector2 offset { set { m_Offset = value; } }
 
         /// <summary>Whether the world point lies in the shape of this enabled collider on an active object (z ignored).</summary>
         public bool OverlapPoint(Vector2 point)
@@ -50,7 +35,7 @@ namespace UnityEngine
     {
         [SerializeField] Vector2 m_Size = Vector2.one;
 
-        public Vector2 size { get { return m_Size; } set { m_Size = value; } }
+        public Vector2 size { set { m_Size = value; } }
 
         internal override bool Contains(Vector2 p)
         {
@@ -58,98 +43,34 @@ namespace UnityEngine
         }
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        [SerializeField] float m_Radius = 0.5f;
-
-        public float radius { get { return m_Radius; } set { m_Radius = value; } }
-
-        internal override bool Contains(Vector2 p)
-        {
-            // Unity scales the circle by the larger of |x| and |y| scale; work in world units.
-            Vector3 s = transform.lossyScale;
-            float k = Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y));
-            var world = new Vector2(p.x * s.x, p.y * s.y);
-            return world.magnitude <= m_Radius * k;
-        }
-    }
-
-    public class PolygonCollider2D : Collider2D
-    {
-        [SerializeField] Vector2[] m_Points = new Vector2[0];
-
-        public Vector2[] points { get { return m_Points; } set { m_Points = value ?? new Vector2[0]; } }
-
-        internal override bool Contains(Vector2 p)
-        {
-            bool inside = false;
-            for (int i = 0, j = m_Points.Length - 1; i < m_Points.Length; j = i++)
-            {
-                Vector2 a = m_Points[i], b = m_Points[j];
-                if ((a.y > p.y) != (b.y > p.y) && p.x < (b.x - a.x) * (p.y - a.y) / (b.y - a.y) + a.x)
-                {
-                    inside = !inside;
-                }
-            }
-            return inside;
-        }
-    }
-
     public sealed class Rigidbody2D : Component
     {
-        [SerializeField] RigidbodyType2D m_BodyType = RigidbodyType2D.Dynamic;
-        [SerializeField] float m_GravityScale = 1f;
-        [SerializeField] float m_Mass = 1f;
-        [SerializeField] float m_Drag;
-        [SerializeField] bool m_Simulated = true;
+        [SerializeField] bool m_IsKinematic;
         Vector2 m_Velocity;
         Vector2 m_Force;
 
         public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-        public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
-        public float mass { get { return m_Mass; } set { m_Mass = value; } }
-        public float drag { get { return m_Drag; } set { m_Drag = value; } }
-        public bool simulated { get { return m_Simulated; } set { m_Simulated = value; } }
-        public RigidbodyType2D bodyType { get { return m_BodyType; } set { m_BodyType = value; } }
 
-        public bool isKinematic
-        {
-            get { return m_BodyType == RigidbodyType2D.Kinematic; }
-            set { m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
+        public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
 
-        public Vector2 position
+        public void AddForce(Vector2 force)
         {
-            get { return transform.position; }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
-
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (m_BodyType != RigidbodyType2D.Dynamic)
+            if (m_IsKinematic)
             {
                 return;
             }
-            if (mode == ForceMode2D.Impulse)
-            {
-                m_Velocity += force / m_Mass;
-            }
-            else
-            {
-                m_Force += force;
-            }
+            m_Force += force;
         }
 
         internal void Step(float dt)
         {
-            if (!m_Simulated || m_BodyType == RigidbodyType2D.Static || dt <= 0f)
+            if (dt <= 0f)
             {
                 return;
             }
-            if (m_BodyType == RigidbodyType2D.Dynamic)
+            if (!m_IsKinematic)
             {
-                m_Velocity += (Physics2D.gravity * m_GravityScale + m_Force / m_Mass) * dt;
-                m_Velocity *= 1f / (1f + m_Drag * dt);
+                m_Velocity += (Physics2D.gravity + m_Force) * dt;
             }
             m_Force = Vector2.zero;
             Vector3 p = transform.position;
@@ -161,18 +82,13 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.GetComponent<Rigidbody2D>() : null; } }
-
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics2D
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         public static Vector2 gravity = new Vector2(0f, -9.81f);
 
@@ -186,26 +102,15 @@ namespace UnityEngine
             var hits = new List<RaycastHit2D>();
             foreach (Collider2D c in At(origin, layerMask))
             {
-                hits.Add(new RaycastHit2D { collider = c, point = origin, distance = 0f });
+                hits.Add(new RaycastHit2D { collider = c, point = origin });
             }
             return hits.ToArray();
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit2D[] all = RaycastAll(origin, direction, distance, layerMask);
-            return all.Length > 0 ? all[0] : default(RaycastHit2D);
         }
 
         public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
         {
             List<Collider2D> all = At(point, layerMask);
             return all.Count > 0 ? all[0] : null;
-        }
-
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers)
-        {
-            return At(point, layerMask).ToArray();
         }
 
         /// <summary>Enabled colliders on active scene objects in the mask that hold the point, front-most first.</summary>
@@ -248,11 +153,9 @@ namespace UnityEngine
 
     public sealed class BoxCollider : Collider
     {
-        [SerializeField] Vector3 m_Center;
         [SerializeField] Vector3 m_Size = Vector3.one;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+        public Vector3 size { set { m_Size = value; } }
 
         internal override float Hit(Ray ray)
         {
@@ -262,8 +165,8 @@ namespace UnityEngine
                 return -1f;
             }
             // In the box's local space the ray stays a line with the same parameter t.
-            Vector3 o = transform.InverseTransformPoint(ray.origin) - m_Center;
-            Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - m_Center - o;
+            Vector3 o = transform.InverseTransformPoint(ray.origin);
+            Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
             float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, hs = { Mathf.Abs(m_Size.x) * 0.5f, Mathf.Abs(m_Size.y) * 0.5f, Mathf.Abs(m_Size.z) * 0.5f };
             for (int i = 0; i < 3; i++)
@@ -287,9 +190,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public static class Physics
@@ -312,7 +212,7 @@ namespace UnityEngine
                 if (d >= 0f && d <= maxDistance && d < best)
                 {
                     best = d;
-                    hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(d), distance = d };
+                    hitInfo = new RaycastHit { collider = c };
                 }
             }
             return hitInfo.collider != null;

@@ -127,6 +127,8 @@ namespace Carusel.Carusel
         public override void ChangeSkin()
         {
             base.Deactive();
+            // base.Deactive cleared the exit timer too: the next spin starts it again.
+            IsTimerStart = false;
             
             skinChanger.InitSkin(1);
             

@@ -151,6 +151,8 @@ namespace Carusel.TrainGame
         public override void ChangeSkin()
         {
             base.Deactive();
+            // base.Deactive cleared the exit timer too: the next spin starts it again.
+            IsTimerStart = false;
             skinChanger.InitSkin(1);
             InitTrainRef();
             // Seated customers are placed straight into their seats without walking, and every
