@@ -1,6 +1,7 @@
 // Runs one of the example host's scenes for a test: a fresh world, its own PlayerPrefs file, the output captured.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +18,10 @@ public sealed class GameRun : IDisposable
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
         Host.Reset();
+        // The game's own statics live as long as the app: a test starts them anew, as a new start of the app would.
+        ((System.Collections.IDictionary)typeof(OBTAVEL.BufferManager).GetField("vars", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        TimerController.ClearTimer();
+        CustomeCanvasBlocker.OnClick = null;
         UnityEngine.Random.InitState(seed);
         Host.Output = output;
         Console.SetOut(output);

@@ -50,16 +50,8 @@ namespace DG.Tweening
             return lengths[lengths.Length - 1];
         }
 
-        protected override void OnLoopRestart()
-        {
-            lastWaypoint = 0;
-            lastDistance = 0;
-            Fire(0);
-        }
-
         protected override void Apply(float e)
         {
-            if (waypoints.Length == 0) return;
             float total = lengths[lengths.Length - 1];
             float d = Math.Max(0f, Math.Min(total, e * total));
             int k = 0;

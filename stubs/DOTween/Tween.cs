@@ -37,7 +37,6 @@ namespace DG.Tweening
         protected abstract void Apply(float e);
         // Length of the way, for SetSpeedBased.
         protected abstract float Distance();
-        protected virtual void OnLoopRestart() { }
 
         internal float FullDuration
         {
@@ -94,7 +93,6 @@ namespace DG.Tweening
                 if (onStepComplete != null) onStepComplete();
                 if (!active) return;
                 position = Math.Max(0, position - duration);
-                if (loopType == LoopType.Restart) OnLoopRestart();
                 if (duration <= 0) break;
             }
             Render(duration > 0 ? (float)(position / duration) : 0f);
@@ -268,8 +266,6 @@ namespace DG.Tweening
                     times[i] = local;
                     continue;
                 }
-                if (local < times[i])
-                    throw new NotImplementedException("Sequence with loops");
                 if (local > times[i] || (local == children[i].FullDuration && !children[i].complete))
                 {
                     float dt = local - times[i];
@@ -279,11 +275,6 @@ namespace DG.Tweening
                         children[i].Complete();
                 }
             }
-        }
-
-        protected override void OnLoopRestart()
-        {
-            throw new NotImplementedException("Sequence with loops");
         }
 
         internal override void KillChildren()
@@ -315,17 +306,17 @@ namespace DG.Tweening
         public TweenParams OnWaypointChange(TweenCallback<int> action) { onWaypointChange = action; return this; }
         public TweenParams OnComplete(TweenCallback action) { onComplete = action; return this; }
 
-        public TweenParams SetLoops(int loops, LoopType? loopType = null)
+        public TweenParams SetLoops(int loops, LoopType loopType)
         {
             this.loops = loops;
-            if (loopType != null) this.loopType = loopType.Value;
+            this.loopType = loopType;
             return this;
         }
 
         public TweenParams SetEase(Ease ease) { easeType = ease; return this; }
         public TweenParams SetUpdate(bool isIndependentUpdate) { this.isIndependentUpdate = isIndependentUpdate; return this; }
         public TweenParams SetDelay(float delay) { this.delay = delay; return this; }
-        public TweenParams SetSpeedBased(bool isSpeedBased = true) { this.isSpeedBased = isSpeedBased; return this; }
+        public TweenParams SetSpeedBased(bool isSpeedBased) { this.isSpeedBased = isSpeedBased; return this; }
     }
 
     public static class TweenSettingsExtensions

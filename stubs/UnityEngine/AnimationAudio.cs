@@ -22,16 +22,11 @@ namespace UnityEngine
         }
 
         [SerializeField] internal List<AnimEvent> m_Events = new List<AnimEvent>();
-        [SerializeField] float m_Speed = 1f;
         readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
         readonly List<Pending> m_Pending = new List<Pending>();
-        string m_State = "";
-
-        public float speed { get { return m_Speed; } set { m_Speed = value; } }
 
         public bool GetBool(string name) { return m_Params.TryGetValue(name, out object v) && v is bool b && b; }
         public float GetFloat(string name) { return m_Params.TryGetValue(name, out object v) && v is float f ? f : 0f; }
-        public int GetInteger(string name) { return m_Params.TryGetValue(name, out object v) && v is int i ? i : 0; }
 
         public void SetBool(string name, bool value)
         {
@@ -44,7 +39,6 @@ namespace UnityEngine
         }
 
         public void SetFloat(string name, float value) { m_Params[name] = value; }
-        public void SetInteger(string name, int value) { m_Params[name] = value; }
 
         public void SetTrigger(string name)
         {
@@ -53,16 +47,10 @@ namespace UnityEngine
             Fire(name);
         }
 
-        public void ResetTrigger(string name) { m_Params.Remove(name); }
-
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
-            m_State = stateName;
             Fire(stateName);
         }
-
-        /// <summary>The state last started by Play (for the host's display).</summary>
-        internal string State { get { return m_State; } }
 
         void Fire(string key)
         {
@@ -87,7 +75,7 @@ namespace UnityEngine
                 }
                 foreach (Pending p in a.m_Pending.ToArray())
                 {
-                    p.Left -= dt * a.m_Speed;
+                    p.Left -= dt;
                     if (p.Left <= (float)Engine.Eps)
                     {
                         a.m_Pending.Remove(p);
@@ -120,9 +108,9 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public bool loop { get; set; }
-        public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
+        public bool loop { set { } }
+        public float volume { set { } }
+        public float pitch { set { } }
         public bool mute { get; set; }
 
         public void Play()

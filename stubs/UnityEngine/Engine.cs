@@ -9,12 +9,10 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Routine;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         internal int m_WaitFrame;
         internal double m_WaitUntil;
-        internal Coroutine m_WaitFor;
 
         internal Coroutine()
         {
@@ -34,8 +32,6 @@ namespace UnityEngine
         public static float deltaTime { get { return s_DeltaTime; } }
         public static float unscaledTime { get { return (float)s_UnscaledTime; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-        public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
-        public static int frameCount { get { return s_FrameCount; } }
 
         public static float timeScale
         {
@@ -68,12 +64,11 @@ namespace UnityEngine
         internal static readonly List<Animator> s_Animators = new List<Animator>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
-        static readonly List<KeyValuePair<Object, double>> s_PendingDestroy = new List<KeyValuePair<Object, double>>();
+        static readonly List<Object> s_PendingDestroy = new List<Object>();
         static readonly Dictionary<string, Action> s_SceneBuilders = new Dictionary<string, Action>();
-        static readonly Dictionary<(Type, string, Type), MethodInfo> s_MethodCache = new Dictionary<(Type, string, Type), MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> s_MethodCache = new Dictionary<(Type, string), MethodInfo>();
         static readonly Dictionary<Type, FieldInfo[]> s_FieldCache = new Dictionary<Type, FieldInfo[]>();
         static string s_PendingScene;
-        internal static string s_ActiveScene = "";
         static int s_Defer;     // > 0 while a scene builder runs or a clone is being made: no Awake/OnEnable yet
 
         // ---- registration ----
@@ -160,52 +155,38 @@ namespace UnityEngine
 
         // ---- messages ----
 
-        internal static MethodInfo FindMethod(Type type, string name, object arg)
+        internal static MethodInfo FindMethod(Type type, string name)
         {
-            var key = (type, name, arg == null ? null : arg.GetType());
+            var key = (type, name);
             if (s_MethodCache.TryGetValue(key, out MethodInfo cached))
             {
                 return cached;
             }
-            MethodInfo none = null, one = null;
-            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+            MethodInfo found = null;
+            for (Type t = type; t != null && t != typeof(object) && found == null; t = t.BaseType)
             {
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (m.Name != name || m.IsGenericMethodDefinition)
+                    if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length == 0)
                     {
-                        continue;
+                        found = m;
+                        break;
                     }
-                    ParameterInfo[] ps = m.GetParameters();
-                    if (ps.Length == 0 && none == null)
-                    {
-                        none = m;
-                    }
-                    else if (ps.Length == 1 && one == null && arg != null && ps[0].ParameterType.IsInstanceOfType(arg))
-                    {
-                        one = m;
-                    }
-                }
-                if (none != null || one != null)
-                {
-                    break;
                 }
             }
-            MethodInfo found = one ?? none;
             s_MethodCache[key] = found;
             return found;
         }
 
-        internal static object Call(object target, MethodInfo m, object[] args)
+        internal static void Call(object target, MethodInfo m)
         {
             try
             {
-                return m.Invoke(target, args);
+                m.Invoke(target, null);
             }
             catch (TargetInvocationException e)
             {
                 LogException(e.InnerException ?? e);
-                return null;
             }
         }
 
@@ -222,10 +203,13 @@ namespace UnityEngine
             Console.Error.WriteLine(e);
         }
 
-        static object Send(Component c, string message)
+        static void Send(Component c, string message)
         {
-            MethodInfo m = FindMethod(c.GetType(), message, null);
-            return m == null ? null : Call(c, m, null);
+            MethodInfo m = FindMethod(c.GetType(), message);
+            if (m != null)
+            {
+                Call(c, m);
+            }
         }
 
         // ---- activation ----
@@ -343,13 +327,13 @@ namespace UnityEngine
 
         // ---- destroy ----
 
-        internal static void ScheduleDestroy(Object obj, float t)
+        internal static void ScheduleDestroy(Object obj)
         {
             if ((object)obj == null || obj.m_Destroyed)
             {
                 return;
             }
-            s_PendingDestroy.Add(new KeyValuePair<Object, double>(obj, Time.s_Time + t));
+            s_PendingDestroy.Add(obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -371,12 +355,9 @@ namespace UnityEngine
                 }
                 MarkDestroyed(go);
             }
-            else if (obj is Transform)
+            else
             {
-                Debug.LogError("Can't destroy Transform component of '" + obj.name + "'.");
-            }
-            else if (obj is Component c)
-            {
+                var c = (Component)obj;
                 if (c.m_Live)
                 {
                     c.m_Live = false;
@@ -394,12 +375,8 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb)
                 {
                     StopAllCoroutines(mb);
-                    CancelInvoke(mb, null);
+                    CancelInvoke(mb);
                 }
-            }
-            else
-            {
-                obj.m_Destroyed = true;
             }
         }
 
@@ -428,7 +405,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb)
                 {
                     StopAllCoroutines(mb);
-                    CancelInvoke(mb, null);
+                    CancelInvoke(mb);
                 }
             }
             foreach (Transform t in go.m_Transform.m_Children)
@@ -448,17 +425,13 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        internal static Object Clone(Object original, Transform parent, bool placeInWorld, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original, bool placeInWorld, Vector3 position, Quaternion rotation)
         {
             if ((object)original == null || original.m_Destroyed)
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            GameObject src = original as GameObject ?? (original as Component)?.m_GameObject;
-            if (src == null)
-            {
-                return original.ShallowCopy();
-            }
+            var src = (GameObject)original;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<KeyValuePair<Component, Component>>();
             GameObject root;
@@ -475,16 +448,12 @@ namespace UnityEngine
                 }
                 root.name = src.name + "(Clone)";
                 Transform rt = root.m_Transform;
-                if (parent != null)
-                {
-                    rt.SetParent(parent, false);
-                }
                 if (placeInWorld)
                 {
                     rt.position = position;
                     rt.rotation = rotation;
                 }
-                else if (parent == null)
+                else
                 {
                     rt.m_LocalPosition = src.m_Transform.position;
                     rt.m_LocalRotation = src.m_Transform.rotation;
@@ -650,7 +619,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_Owner = owner, m_Routine = routine };
+            var co = new Coroutine { m_Owner = owner };
             co.m_Stack.Push(routine);
             s_Coroutines.Add(co);
             Advance(co);
@@ -690,15 +659,9 @@ namespace UnityEngine
                 object y = top.Current;
                 co.m_WaitFrame = Time.s_FrameCount;
                 co.m_WaitUntil = 0;
-                co.m_WaitFor = null;
                 if (y is WaitForSeconds w)
                 {
                     co.m_WaitUntil = Time.s_Time + w.m_Seconds;
-                    return;
-                }
-                if (y is Coroutine c)
-                {
-                    co.m_WaitFor = c;
                     return;
                 }
                 if (y is IEnumerator e2)
@@ -715,17 +678,6 @@ namespace UnityEngine
             if (routine != null && routine.m_Owner == owner)
             {
                 routine.m_Done = true;
-            }
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in s_Coroutines)
-            {
-                if (co.m_Owner == owner && co.m_Routine == routine)
-                {
-                    co.m_Done = true;
-                }
             }
         }
 
@@ -747,27 +699,15 @@ namespace UnityEngine
             s_Invokes.Add(new InvokeEntry { Owner = owner, Method = method, Due = Time.s_Time + time, Rate = rate });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
             foreach (InvokeEntry e in s_Invokes)
             {
-                if (e.Owner == (object)owner && (method == null || e.Method == method))
+                if (e.Owner == (object)owner)
                 {
                     e.Dead = true;
                 }
             }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (InvokeEntry e in s_Invokes)
-            {
-                if (!e.Dead && e.Owner == (object)owner && e.Method == method)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         // ---- scenes ----
@@ -790,7 +730,6 @@ namespace UnityEngine
                     DestroyNow(go);
                 }
             }
-            s_ActiveScene = name;
             s_Defer++;
             try
             {
@@ -827,10 +766,7 @@ namespace UnityEngine
                 if (mb.m_Live && !mb.m_Started && !mb.m_Destroyed)
                 {
                     mb.m_Started = true;
-                    if (Send(mb, "Start") is IEnumerator routine)
-                    {
-                        mb.StartCoroutine(routine);
-                    }
+                    Send(mb, "Start");
                 }
             }
 
@@ -844,17 +780,13 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines();
             Animator.StepAll(Time.s_DeltaTime);
-            RunScripts("LateUpdate");
             Renderer.UpdateVisibility();
 
             for (int i = 0; i < s_PendingDestroy.Count; i++)
             {
-                if (s_PendingDestroy[i].Value <= Time.s_Time + Eps)
-                {
-                    Object o = s_PendingDestroy[i].Key;
-                    s_PendingDestroy.RemoveAt(i--);
-                    DestroyNow(o);
-                }
+                Object o = s_PendingDestroy[i];
+                s_PendingDestroy.RemoveAt(i--);
+                DestroyNow(o);
             }
             if (s_PendingScene != null)
             {
@@ -873,10 +805,10 @@ namespace UnityEngine
                 MonoBehaviour mb = s_Scripts[i];
                 if (mb.m_Live && mb.m_Started && !mb.m_Destroyed)
                 {
-                    MethodInfo m = FindMethod(mb.GetType(), message, null);
+                    MethodInfo m = FindMethod(mb.GetType(), message);
                     if (m != null)
                     {
-                        Call(mb, m, null);
+                        Call(mb, m);
                     }
                 }
             }
@@ -901,14 +833,14 @@ namespace UnityEngine
                     {
                         e.Dead = true;
                     }
-                    MethodInfo m = FindMethod(e.Owner.GetType(), e.Method, null);
+                    MethodInfo m = FindMethod(e.Owner.GetType(), e.Method);
                     if (m == null)
                     {
                         Debug.LogError("Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.Method + " couldn't be called.");
                         e.Dead = true;
                         break;
                     }
-                    Call(e.Owner, m, null);
+                    Call(e.Owner, m);
                 }
             }
             s_Invokes.RemoveAll(x => x.Dead);
@@ -929,25 +861,9 @@ namespace UnityEngine
                     co.m_Done = true;
                     continue;
                 }
-                if (Time.s_FrameCount > co.m_WaitFrame && Time.s_Time + Eps >= co.m_WaitUntil
-                    && (co.m_WaitFor == null || co.m_WaitFor.m_Done))
+                if (Time.s_FrameCount > co.m_WaitFrame && Time.s_Time + Eps >= co.m_WaitUntil)
                 {
                     Advance(co);
-                }
-            }
-            // a coroutine that waits for one finished in this pass goes on in the same frame
-            bool again = true;
-            while (again)
-            {
-                again = false;
-                foreach (Coroutine co in s_Coroutines.ToArray())
-                {
-                    if (!co.m_Done && co.m_WaitFor != null && co.m_WaitFor.m_Done && Time.s_FrameCount > co.m_WaitFrame
-                        && !co.m_Owner.m_Destroyed && co.m_Owner.m_GameObject.activeInHierarchy)
-                    {
-                        Advance(co);
-                        again = true;
-                    }
                 }
             }
             s_Coroutines.RemoveAll(x => x.m_Done);
@@ -966,12 +882,12 @@ namespace UnityEngine
             Collider2D c2 = Physics2D.OverlapPoint(world, mask);
             if (c2 != null)
             {
-                c2.m_GameObject.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+                c2.m_GameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
                 return;
             }
             if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit, cam.farClipPlane, mask))
             {
-                hit.collider.m_GameObject.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+                hit.collider.m_GameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
             }
         }
 
@@ -1023,7 +939,6 @@ namespace UnityEngine
             s_PendingDestroy.Clear();
             s_SceneBuilders.Clear();
             s_PendingScene = null;
-            s_ActiveScene = "";
             s_Defer = 0;
             Time.s_Time = 0;
             Time.s_UnscaledTime = 0;

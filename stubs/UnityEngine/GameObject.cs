@@ -22,14 +22,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -142,17 +134,17 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
             var list = new List<T>();
-            Collect(list, true, includeInactive);
+            Collect(list, true, false);
             return list.Count > 0 ? list[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
-            Collect(list, true, includeInactive);
+            Collect(list, true, false);
             return list.ToArray();
         }
 
@@ -194,19 +186,19 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Calls the named method (any visibility, no argument or one) on every MonoBehaviour of this object.</summary>
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        /// <summary>Calls the named method (any visibility, no argument) on every MonoBehaviour of this object.</summary>
+        public void SendMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;
             foreach (Component c in m_Components.ToArray())
             {
                 if (c is MonoBehaviour && !c.m_Destroyed)
                 {
-                    MethodInfo m = Engine.FindMethod(c.GetType(), methodName, value);
+                    MethodInfo m = Engine.FindMethod(c.GetType(), methodName);
                     if (m != null)
                     {
                         received = true;
-                        Engine.Call(c, m, m.GetParameters().Length == 1 ? new[] { value } : null);
+                        Engine.Call(c, m);
                     }
                 }
             }
@@ -236,19 +228,5 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.SceneObjects())
-            {
-                if (go.m_Tag == tag && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
     }
 }

@@ -3,7 +3,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -81,12 +80,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Camera cam = Camera.main;
-                var data = new PointerEventData(EventSystem.current);
-                if (cam != null)
-                {
-                    data.position = cam.WorldToScreenPoint(ui.transform.position);
-                }
+                var data = new PointerEventData();
                 foreach (IPointerClickHandler h in handlers)
                 {
                     var b = h as Behaviour;

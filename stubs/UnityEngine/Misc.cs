@@ -18,17 +18,13 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Space = 32
     }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -47,7 +43,6 @@ namespace UnityEngine
         static Vector3 s_MousePosition;
 
         public static int touchCount { get { return s_HasTouch ? 1 : 0; } }
-        public static Touch[] touches { get { return s_HasTouch ? new[] { s_Touch } : new Touch[0]; } }
         public static Vector3 mousePosition { get { return s_MousePosition; } }
 
         public static Touch GetTouch(int index)
@@ -61,10 +56,6 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_MouseDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && s_MouseUp; }
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && s_HasTouch && s_Touch.phase != TouchPhase.Ended && s_Touch.phase != TouchPhase.Canceled;
-        }
 
         public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
 
@@ -90,7 +81,6 @@ namespace UnityEngine
                 {
                     s_Touch.phase = TouchPhase.Stationary;
                     s_Touch.deltaPosition = Vector2.zero;
-                    s_Touch.deltaTime = Host.FrameTime;
                 }
             }
             while (s_Events.Count > 0)
@@ -107,7 +97,7 @@ namespace UnityEngine
                     }
                     s_Events.Dequeue();
                     s_HasTouch = true;
-                    s_Touch = new Touch { fingerId = 0, position = e.Value, deltaPosition = Vector2.zero, deltaTime = Host.FrameTime, tapCount = 1, phase = TouchPhase.Began };
+                    s_Touch = new Touch { position = e.Value, deltaPosition = Vector2.zero, phase = TouchPhase.Began };
                     s_MouseDown = true;
                     s_MousePosition = e.Value;
                     break;
@@ -178,10 +168,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.Log(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Host.Log("warning " + (message == null ? "Null" : message.ToString())); }
         public static void LogError(object message) { Host.Log("error " + (message == null ? "Null" : message.ToString())); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogException(Exception exception) { Engine.LogException(exception); }
     }
 
     /// <summary>
@@ -227,9 +214,6 @@ namespace UnityEngine
                                 case "f":
                                     s_Values[key] = float.Parse(parts[2], CultureInfo.InvariantCulture);
                                     break;
-                                case "s":
-                                    s_Values[key] = Unescape(parts[2]);
-                                    break;
                             }
                         }
                     }
@@ -240,12 +224,9 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Values[key] = value; }
         public static void SetFloat(string key, float value) { Values[key] = value; }
-        public static void SetString(string key, string value) { Values[key] = value; }
-        public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
+        public static int GetInt(string key) { return Values.TryGetValue(key, out object v) && v is int i ? i : 0; }
         public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
 
         public static void Save()
@@ -260,13 +241,9 @@ namespace UnityEngine
                 {
                     sb.Append("i\t").Append(Escape(key)).Append('\t').Append(i.ToString(CultureInfo.InvariantCulture));
                 }
-                else if (v is float f)
-                {
-                    sb.Append("f\t").Append(Escape(key)).Append('\t').Append(f.ToString("R", CultureInfo.InvariantCulture));
-                }
                 else
                 {
-                    sb.Append("s\t").Append(Escape(key)).Append('\t').Append(Escape((string)v));
+                    sb.Append("f\t").Append(Escape(key)).Append('\t').Append(((float)v).ToString("R", CultureInfo.InvariantCulture));
                 }
                 sb.Append('\n');
             }
@@ -308,7 +285,6 @@ namespace UnityEngine
         static readonly Dictionary<string, AudioClip> s_Placeholders = new Dictionary<string, AudioClip>();
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -341,15 +317,9 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         /// <summary>Takes effect at the end of the frame: the old scene goes, the host's builder for the name runs.</summary>
         public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
-        public static Scene GetActiveScene() { return new Scene { name = Engine.s_ActiveScene }; }
     }
 }

@@ -107,7 +107,7 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
+        public static Collider2D OverlapPoint(Vector2 point, int layerMask)
         {
             List<Collider2D> all = At(point, layerMask);
             return all.Count > 0 ? all[0] : null;
@@ -198,7 +198,7 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 
         /// <summary>The nearest enabled 3D collider on an active scene object along the ray.</summary>
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = default(RaycastHit);
             float best = float.PositiveInfinity;

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        [SerializeField] bool m_Orthographic = true;
         [SerializeField] float m_OrthographicSize = 5f;
         [SerializeField] float m_NearClipPlane = 0.3f;
         [SerializeField] float m_FarClipPlane = 1000f;
@@ -27,14 +26,11 @@ namespace UnityEngine
         }
 
         /// <summary>Always drawn orthographically here.</summary>
-        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
+        public bool orthographic { set { } }
         /// <summary>Half the view's height in world units.</summary>
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-        public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-        public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
+        public float farClipPlane { get { return m_FarClipPlane; } }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
 
         public Vector3 ViewportToWorldPoint(Vector3 v)
         {
@@ -81,13 +77,10 @@ namespace UnityEngine
         internal static readonly string[] SortingLayers =
             { "Default", "Back", "PreMiddle", "Middle", "UpperMiddle", "Front", "Mother", "Father", "Hippo", "George", "interface" };
 
-        [SerializeField] bool m_Enabled = true;
         [SerializeField] string m_SortingLayerName = "Default";
         [SerializeField] int m_SortingOrder;
-        [SerializeField] Bounds m_LocalBounds;
         bool m_Visible;
 
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
 
         public string sortingLayerName
@@ -96,11 +89,11 @@ namespace UnityEngine
             set { m_SortingLayerName = Array.IndexOf(SortingLayers, value) >= 0 ? value : "Default"; }
         }
 
-        /// <summary>Set by the last drawn frame: enabled, active, with something to draw, in the main camera's view.</summary>
+        /// <summary>Set by the last drawn frame: active, with something to draw, in the main camera's view.</summary>
         public bool isVisible { get { return m_Visible; } }
 
         /// <summary>The drawn area in the object's own space (a sprite's bounds for a SpriteRenderer).</summary>
-        public virtual Bounds localBounds { get { return m_LocalBounds; } set { m_LocalBounds = value; } }
+        public virtual Bounds localBounds { get { return default(Bounds); } }
 
         /// <summary>World axis-aligned box around localBounds as placed by the transform.</summary>
         public Bounds bounds
@@ -154,13 +147,13 @@ namespace UnityEngine
                     continue;
                 }
                 bool live = Engine.IsLive(r.m_GameObject);
-                bool vis = cam != null && live && r.m_Enabled && r.HasContent && Overlaps(r.bounds, view);
+                bool vis = cam != null && live && r.HasContent && Overlaps(r.bounds, view);
                 if (vis != r.m_Visible)
                 {
                     r.m_Visible = vis;
-                    if (live)
+                    if (live && vis)
                     {
-                        r.m_GameObject.SendMessage(vis ? "OnBecameVisible" : "OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver);
+                        r.m_GameObject.SendMessage("OnBecameVisible", SendMessageOptions.DontRequireReceiver);
                     }
                 }
             }
@@ -190,18 +183,13 @@ namespace UnityEngine
     {
         [SerializeField] Sprite m_Sprite;
         [SerializeField] Color m_Color = Color.white;
-        [SerializeField] bool m_FlipX;
-        [SerializeField] bool m_FlipY;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public Color color { get { return m_Color; } set { m_Color = value; } }
-        public bool flipX { get { return m_FlipX; } set { m_FlipX = value; } }
-        public bool flipY { get { return m_FlipY; } set { m_FlipY = value; } }
 
         public override Bounds localBounds
         {
             get { return m_Sprite != null ? m_Sprite.bounds : new Bounds(Vector3.zero, Vector3.zero); }
-            set { }
         }
 
         internal override bool HasContent { get { return m_Sprite != null; } }
@@ -218,24 +206,16 @@ namespace UnityEngine
     public sealed class TextMesh : Component
     {
         [SerializeField] string m_Text = "";
-        [SerializeField] Color m_Color = Color.white;
 
         public string text { get { return m_Text; } set { m_Text = value; } }
-        public Color color { get { return m_Color; } set { m_Color = value; } }
     }
 
-    /// <summary>No particles are drawn or simulated; Play, Stop and Emit have nothing to show.</summary>
+    /// <summary>No particles are drawn or simulated; Play and Emit have nothing to show.</summary>
     public sealed class ParticleSystem : Component
     {
-        [SerializeField] bool m_Loop = true;
-
-        public bool loop { get { return m_Loop; } set { m_Loop = value; } }
+        public bool loop { set { } }
 
         public void Play()
-        {
-        }
-
-        public void Stop()
         {
         }
 
