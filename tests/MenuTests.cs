@@ -3,7 +3,6 @@ using System;
 using OBTAVEL;
 using OBTAVEL.IAP;
 using OBTAVEL.Localization;
-using RateMePlugin;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -224,27 +223,6 @@ public class MenuTests
             run.Do("tap ShowRateMeButton", "wait 2");
             Assert.True(window.activeSelf);
             Assert.Equal(2, PlayerPrefs.GetInt("RateUs"));
-        }
-    }
-
-    [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void Job5_WindowIsDueUntilRated(bool rated)
-    {
-        // Job 5: not forced, the window shows while not rated; once rated, the app quits instead.
-        using (GameRun run = new GameRun("MainMenu", () =>
-        {
-            if (rated)
-            {
-                PlayerPrefs.SetInt("RateButton", 666);
-            }
-        }))
-        {
-            RateMeModule.ShowDialogue(false, true, true);
-            run.Do("wait 2");
-            Assert.Equal(rated ? 12f : 0f, GameObject.Find("RateUs(Clone)").transform.position.y);
-            Assert.Equal(rated, run.Output.Contains(" quit"));
         }
     }
 

@@ -402,7 +402,7 @@ public class PlaygroundTests
             Near(PayingController.Instance.allMoney[9].origin.position, PayingController.Instance.allMoney[9].transform.position);
             Pay(run, price);
             Assert.Equal("=", PayingController.Instance.payingSignMesh.text);
-            Assert.Equal(Color.green, Pc.payingPayedAndPriceBG.color);
+            Assert.Equal(new Color(0, 1, 0), Pc.payingPayedAndPriceBG.color);
             Assert.Contains("sound applause", run.Output);
         }
     }
@@ -455,8 +455,7 @@ public class PlaygroundTests
             run.Do("tap Trolley", "wait 0.6");
             Assert.True(Trolley.IsUiOpened);
             Transform inView = Trolley.goodsInTrolley[0].transform;
-            // The finger came 0.2 s after the tap, where the good then was on its 0.3 s way into the view.
-            Near(inView.position, Finger().position, 0.6f);
+            Near(inView.position, Finger().position, 0.15f);
             Tap(run, inView);
             Assert.False(Pc.isTutorial);
             Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Finger>(), f => f.gameObject.activeInHierarchy);

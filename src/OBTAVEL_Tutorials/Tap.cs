@@ -16,6 +16,8 @@ namespace OBTAVEL_Tutorials
         {
             this.target = target;
             this.unscaledTime = unscaledTime;
+            // The finger stays on its target also while the target moves.
+            onUpdateCallbacks.Add(() => finger.transform.position = target.position);
         }
 
         public Tap SetLoops(int cycles)

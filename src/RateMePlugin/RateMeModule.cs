@@ -13,8 +13,7 @@ namespace RateMePlugin
 
         /// <summary>
         /// Each call counts a showing (CK_RateUs.Init). force_show shows the window now; otherwise
-        /// it shows only when due by the window's rule (counter at ShowCount and not rated), and
-        /// when not due quit_if_not_due closes the app.
+        /// the window's own rule (f_ShowAtempt) shows it when due and else closes the app.
         /// </summary>
         public static void ShowDialogue(bool force_show, bool quit_if_not_due, bool use_dark_plane)
         {
@@ -25,10 +24,10 @@ namespace RateMePlugin
             window.m_isUseDakrPlane = use_dark_plane;
             window.Init(CK_Enums.Local.ENG);
 
-            if (force_show || (CK_RateUs.f_GetKey(CK_RateUs.k_Rate) >= window.ShowCount && CK_RateUs.f_GetKey(CK_RateUs.k_RateButton) != 666))
+            if (force_show)
                 window.f_ShowRateWin();
-            else if (quit_if_not_due)
-                Application.Quit();
+            else
+                window.f_ShowAtempt();
         }
     }
 }
