@@ -942,10 +942,10 @@ public partial class PlaygroundController : MonoBehaviour
         }
 
         bool isWon = OBTAVEL.BufferManager.GetVar(Vars.IsTicketWon, false);
-        float itemRate = OBTAVEL.BufferManager.GetVar(Vars.ItemRate, maxItemRate);
-        // A stored rate equal to maxItemRate, including the default when nothing is stored, takes
-        // the difficulty from ProjectInformation instead, or maxItemRate when that is below 0.
-        if (itemRate != maxItemRate)
+        float itemRate = OBTAVEL.BufferManager.GetVar(Vars.ItemRate, -1f);
+        // With nothing stored yet, the difficulty comes from ProjectInformation instead, or
+        // maxItemRate when that is below 0.
+        if (itemRate != -1)
         {
             // The rate moves 0.1 toward easier after a loss and toward harder after a win, then is
             // clamped to [0, maxItemRate]. Example: maxItemRate 0.8, stored 0.5, ticket won gives

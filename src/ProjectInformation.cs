@@ -63,9 +63,8 @@ public class ProjectInformation : MonoBehaviour {
     }
 
     void OnDestroy() {
-        // The buffered rate is read as an int and widened to float, so any fraction is already
-        // gone; -1 means nothing was buffered and the stored value is kept.
-        float itemRate = BufferManager.GetVar<int>(Vars.ItemRate, -1);
+        // -1 means nothing was buffered and the stored value is kept.
+        float itemRate = BufferManager.GetVar<float>(Vars.ItemRate, -1);
         if (itemRate != -1) { SaveGameDifficult(itemRate); }
         PlayerPrefs.Save();
     }

@@ -473,14 +473,19 @@ public class PlaygroundTests
     [InlineData(true, 0.3f, true, -1f, 0.2f)]
     [InlineData(true, 0.3f, false, -1f, 0.4f)]
     [InlineData(true, 0.05f, true, -1f, 0f)]
-    [InlineData(true, 0.5f, false, 0.3f, 0.3f)]
-    [InlineData(true, 0.5f, false, -1f, 0.5f)]
+    [InlineData(true, 0.5f, false, 0.3f, 0.5f)]
+    [InlineData(true, 0.5f, true, -1f, 0.4f)]
+    [InlineData(true, -1f, true, 0.3f, 0.3f)]
+    [InlineData(true, -1f, false, -1f, 0.5f)]
     public void Rule06_ItemRate_MaxInFreeMode_ThenMovesWithTheTicket(bool freeModeOver, float stored, bool won, float saved, float rate)
     {
-        // Job 6: max (0.5) in free mode; then won -0.1, lost +0.1 (0..max); a stored max takes the saved difficulty.
+        // Job 6: max (0.5) in free mode; then won -0.1, lost +0.1 (0..max); nothing buffered takes the saved difficulty.
         using (GameRun run = Game(3, freeModeOver, () =>
         {
-            BufferManager.SetVar(Vars.ItemRate, stored);
+            if (stored >= 0)
+            {
+                BufferManager.SetVar(Vars.ItemRate, stored);
+            }
             BufferManager.SetVar(Vars.IsTicketWon, won);
             if (saved >= 0)
             {
@@ -494,6 +499,59 @@ public class PlaygroundTests
             {
                 Assert.All(Pc.shelves[1 + 3 * k].goodsOnShelve.Take((int)(9 * rate)), g => Assert.Equal(Pc.taskGoodsList[k].name, g.name));
             }
+        }
+    }
+
+    [Fact]
+    public void Rule15_TheTicketMovesTheItemRateFromGameToGame_TheSceneEndSavesIt()
+    {
+        // Job 15: games after free mode start at max (0.5, 4 of 9 slots); won -0.1, won -0.1, lost +0.1.
+        using (GameRun run = Game(3, true))
+        {
+            foreach ((bool win, int slots) in new[] { (true, 4), (true, 3), (false, 2), (false, 3) })
+            {
+                run.Do("wait 0.6", "tap GeorgeBad", "wait 4.5", "tap 0 0", "wait 0.6");
+                Assert.All(Enumerable.Range(0, 5), k => Assert.All(Pc.shelves[1 + 3 * k].goodsOnShelve.Take(slots), g => Assert.Equal(Pc.taskGoodsList[k].name, g.name)));
+                Assert.Contains(Enumerable.Range(0, 5), k => Pc.shelves[1 + 3 * k].goodsOnShelve[slots].name != Pc.taskGoodsList[k].name);
+                if (win)
+                {
+                    Speed(run, "SpeedUpButton", 2);
+                    // Bad George's goods are thrown out of the trolley view to make room for the task goods.
+                    for (int i = 0; i < 300 && !Pc.isCheckOutButtonAppeared; i++)
+                    {
+                        GoodController good = OnShelf(g => IsTask(g.name) && !InTrolley(g.name));
+                        if (Trolley.goodsInTrolley.Count >= 4 && Trolley.Owners.ContainsValue(Characters.George))
+                        {
+                            run.Do("wait 1.2", "tap Trolley", "wait 0.6");
+                            foreach (GoodController his in Trolley.goodsInTrolley.Where(g => Trolley.Owners[g] == Characters.George).ToList())
+                            {
+                                Tap(run, his.transform);
+                            }
+                            run.Do("tap 0 -6.5", "wait 0.5");
+                        }
+                        else if (good != null)
+                        {
+                            Tap(run, good.transform);
+                        }
+                        else
+                        {
+                            run.Do("wait 0.2");
+                        }
+                    }
+                    run.Do("wait 0.6", "tap GoToCheckOutButton");
+                }
+                Speed(run, "SpeedUpButton", 7);
+                RunUntil(run, () => Pc.gameState == GameStates.Paying || Pc.finalGui.activeSelf, 40);
+                if (Pc.gameState == GameStates.Paying)
+                {
+                    run.Do("wait 0.6");
+                    Pay(run, Pc.price);
+                }
+                RunUntil(run, () => Pc.finalGui.activeSelf, 40);
+                Assert.Equal(win, BufferManager.GetVar(Vars.IsTicketWon, !win));
+                run.Do("tap FinalRestartButton", "wait 0.1");
+            }
+            Assert.Equal(0.4f, PlayerPrefs.GetFloat("gameDifficult"), 3);
         }
     }
 
