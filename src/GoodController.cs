@@ -390,7 +390,8 @@ public class GoodController : InputBase
         }
         }
         // While the trolley tutorial holds the round paused, the tap on the good its finger shows
-        // is taken as in play; the tap on a good in the trolley view is the tutorial's last step.
+        // is taken as in play; the tap on a good in the trolley view is the tutorial's last step,
+        // also when a tap outside the view closed it and play went on.
         bool isTutorialStep = PlaygroundController.Instance.isTutorial && PlaygroundController.Instance.gameState == GameStates.Paused;
         if (PlaygroundController.Instance.gameState == GameStates.Playing || PlaygroundController.Instance.gameState == GameStates.PlayingOpenUi || isTutorialStep)
         {
@@ -400,11 +401,11 @@ public class GoodController : InputBase
                 if (isTutorialStep)
                 {
                     PlaygroundController.Instance.trolleyTutorial.isNextStep = true;
-                    if (isInTrolley)
-                    {
-                        PlaygroundController.Instance.isTutorial = false;
-                        PlaygroundController.Instance.trolleyTutorial.Hide();
-                    }
+                }
+                if (isInTrolley && PlaygroundController.Instance.isTutorial)
+                {
+                    PlaygroundController.Instance.isTutorial = false;
+                    PlaygroundController.Instance.trolleyTutorial.Hide();
                 }
             }
         }

@@ -466,6 +466,27 @@ public class PlaygroundTests
         }
     }
 
+    [Fact]
+    public void Rule16_ATapOutsideTheViewInTheLastStep_TheTapOnTheGoodStillEndsTheTutorial()
+    {
+        // Job 16: the outside tap closes the view and play goes on; the tutorial waits for the tap on its good.
+        using (GameRun run = Game())
+        {
+            run.Do("wait 2.2", "tap 0 0", "wait 0.7");
+            Tap(run, Finger());
+            run.Do("wait 1.5", "tap Trolley", "wait 0.6", "tap 0 -6.5", "wait 1");
+            Assert.False(Trolley.IsUiOpened);
+            Assert.True(Pc.isTutorial);
+            run.Do("tap Trolley", "wait 0.6");
+            Transform good = Trolley.goodsInTrolley[0].transform;
+            Near(good.position, Finger().position, 0.15f);
+            Tap(run, good);
+            Assert.False(Pc.isTutorial);
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Finger>(), f => f.gameObject.activeInHierarchy);
+            Take(run, 1, g => true);
+        }
+    }
+
     // ---------------- rules ----------------
 
     [Theory]
