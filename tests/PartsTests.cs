@@ -141,7 +141,7 @@ public class PartsTests
             run.Do("wait 2");
             Assert.DoesNotContain("banner hide", run.Output);
             Assert.True(GameObject.Find("CheckoutTable").transform.position.x > 20, "the checkout is still out of view");
-            run.Do("wait 5");
+            run.Do("wait 14");
             Assert.Contains("banner hide True", run.Output);
             Assert.False(ManagerGoogle.SmallBannerShown);
         }

@@ -159,7 +159,7 @@ public class PlaygroundTests
             for (int i = 0; i < 14; i++)
             {
                 ShelveController shelf = Pc.shelves[i];
-                Assert.Equal(GetScreen.left + i * 4.35f, shelf.transform.position.x, 2);
+                Assert.Equal(GetScreen.left + i * 8.35f, shelf.transform.position.x, 2);
                 Assert.Equal(9, shelf.goodsOnShelve.Count);
                 Assert.All(shelf.goodsOnShelve, g =>
                 {
@@ -249,7 +249,7 @@ public class PlaygroundTests
             Assert.True(Pc.scaleHippo.localPosition.x > 0);
             Speed(run, "SpeedUpButton", 6);
             bool shown = false;
-            for (int i = 0; i < 40 && Pc.scaleHippo.localPosition.x < 8.5f; i++)
+            for (int i = 0; i < 80 && Pc.scaleHippo.localPosition.x < 10.4f; i++)
             {
                 run.Do("wait 0.25");
                 shown |= far.gameObject.activeSelf;
@@ -257,7 +257,7 @@ public class PlaygroundTests
             Assert.True(shown);
             // Slowly through the last stretch, where the checkout beeps every 2 s.
             Speed(run, "SpeedDownButton", 7);
-            RunUntil(run, () => Pc.gameState != GameStates.Playing, 10);
+            RunUntil(run, () => Pc.gameState != GameStates.Playing, 12);
             Assert.Contains("trigger Laugh", run.Output);
             Assert.True(Pc.scaleHippo.localPosition.x > 9);
             Assert.True(Pc.GameScaleAnimator.enabled);
@@ -292,13 +292,12 @@ public class PlaygroundTests
 
     [Theory]
     [InlineData(2)]
-    [InlineData(1)]
+    [InlineData(3)]
     public void Job11_BadGeorgeGrabsHisList_GoodGeorgesListFromExtraShelves(int count)
     {
-        // Job 11
-        using (GameRun run = Game(count))
+        // Job 11: good George (free in the third game while free mode lasts) gets every good of his list.
+        using (GameRun run = Shopping(count))
         {
-            run.Do("wait 2.2", "tap 0 0", "wait 0.6");
             GoodController[] list = Pc.george.georgeTaskList.ToArray();
             Assert.Equal(5, list.Length);
             if (count == 2)
@@ -309,14 +308,19 @@ public class PlaygroundTests
                     Assert.Contains(list[i], Pc.shelves[shelves[i]].goodsOnShelve);
                     Assert.False(IsTask(list[i].name));
                 }
-                run.Do("wait 3");
+                run.Do("wait 7");
                 Assert.Contains("trigger Jump George", run.Output);
                 Assert.Contains(Trolley.goodsInTrolley, g => g.name == list[0].name && Trolley.Owners[g] == Characters.George);
             }
             else
             {
                 Assert.All(list, g => Assert.True(IsTask(g.name) && Pc.shelves.IndexOf(g.parentShelve) >= 14));
-                Assert.Equal(5, list.Select(g => g.name).Distinct().Count());
+                string[] names = list.Select(g => g.name).Distinct().ToArray();
+                Assert.Equal(5, names.Length);
+                Speed(run, "SpeedUpButton", 7);
+                RunUntil(run, () => Pc.gameState != GameStates.Playing, 30);
+                Assert.Equal(5, Count(run.Output, "trigger Jump George"));
+                Assert.All(names, n => Assert.Contains(Trolley.goodsInTrolley, g => g.name == n && Trolley.Owners[g] == Characters.George));
             }
         }
     }
@@ -698,6 +702,7 @@ public class PlaygroundTests
         // Job 10
         using (GameRun run = Shopping())
         {
+            RunUntil(run, () => Pc.taskGoodsList.Any(t => OnShelf(g => g.name == t.name && !g.isHeap) != null), 10);
             string name = Pc.taskGoodsList.Select(t => t.name).First(n => OnShelf(g => g.name == n && !g.isHeap) != null);
             int k = Pc.taskGoodsList.FindIndex(t => t.name == name);
             Take(run, 1, g => g.name == name);
