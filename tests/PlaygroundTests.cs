@@ -530,7 +530,8 @@ public class PlaygroundTests
     [Fact]
     public void Rule15_TheTicketMovesTheItemRateFromGameToGame_TheSceneEndSavesIt()
     {
-        // Job 15: games after free mode start at max (0.5, 4 of 9 slots); won -0.1, won -0.1, lost +0.1.
+        // Job 15: games after free mode start at max (0.5, 4 of 9 slots); won -0.1, won -0.1, lost +0.1; the last
+        // Restart ends a shop scene at 0.4, which is saved.
         using (GameRun run = Game(3, true))
         {
             foreach ((bool win, int slots) in new[] { (true, 4), (true, 3), (false, 2), (false, 3) })
