@@ -17,8 +17,8 @@ public class CloudsController : MonoBehaviour
             // the scene jumps back on the first frame.
             if(t.position.x >= end.x)
             {
-                // Resets to y = 0 too, so a cloud's height is not kept after the first wrap.
-                t.position = start;
+                // Keeps the cloud's height and depth.
+                t.position = new Vector3(start.x, t.position.y, t.position.z);
             }
             t.position = t.position + new Vector3(Time.deltaTime * speed, 0f,0f);
         }

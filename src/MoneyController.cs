@@ -64,7 +64,7 @@ public class MoneyController : InputBase
         transform.DOKill(false);
         transform.DOMove(origin.position, 0.2f).SetEase(Ease.Linear).OnComplete(() =>
         {
-            spriteRenderer.sortingOrder = 4;
+            spriteRenderer.sortingOrder = (value == 5 || value == 10) ? 4 : 5;
         });
     }
     void ResetSortingOrder()

@@ -27,8 +27,11 @@ public class Parallax : MonoBehaviour {
         {
             if(_transforms[i].position.x <= leftRange)
             {
-                // Placing it one width after the last recycled tile keeps the row gap-free.
+                // Placing it one width after the last recycled tile keeps the row gap-free; a last
+                // tile earlier in the array has already moved this frame.
                 float xPosition = lastTransform.position.x + offset;
+                if (System.Array.IndexOf(_transforms, lastTransform) < i)
+                    xPosition += velocity.x;
 
                 _transforms[i].position = new Vector3(xPosition, _transforms[i].position.y, _transforms[i].position.z);
                 lastTransform = _transforms[i];

@@ -103,12 +103,13 @@ public class PayingController : MonoBehaviour
         PlaygroundController.Instance.taskGUI.DOMoveY(10,0.3f);
 
         float delayTime_ = 0.5f;
-        // With an empty trolley the result is shown at once and the loop below does nothing, so
-        // InitPayingScene is never reached.
+        // With an empty trolley the result is shown at once and the cashier's button and the belt
+        // below are skipped, so InitPayingScene is never reached.
         if (TrolleyController.Instance.goodsInTrolley.Count == 0)
         {
             PlaygroundController.Instance.gameState = GameStates.ShowingResult;
             PlaygroundController.Instance.InitResult();
+            return;
         }
                var count = 0;
         PlaygroundController.Instance.cashier.animator.SetBool("ButtonPress",true);

@@ -120,7 +120,7 @@ public class TrolleyController : InputBase {
           Owners.Remove(ctemp);
           ctemp.transform.DOMoveX(-5, 0.5f);
           ctemp.transform.DOMoveY(10, 0.5f).OnComplete(() => {
-            Destroy(ctemp);
+            Destroy(ctemp.gameObject);
           }); 
           goodsInTrolley.RemoveAt(0);
           return temp;
@@ -205,12 +205,10 @@ public class TrolleyController : InputBase {
   }
 
   void UpdateAnimatedList () {
-    for (int k = 0; k < PlaygroundController.Instance.animatedObjects.Count; k++) {
-      for (int j = 0; j < goodsInTrolley.Count; j++) {
-        if (!PlaygroundController.Instance.animatedObjects[k].Equals(goodsInTrolley[j])) {
-          PlaygroundController.Instance.animatedObjects.RemoveAt(k);
-          break;
-        }
+    // Keeps only the goods that are in the trolley.
+    for (int k = PlaygroundController.Instance.animatedObjects.Count - 1; k >= 0; k--) {
+      if (!goodsInTrolley.Contains(PlaygroundController.Instance.animatedObjects[k])) {
+        PlaygroundController.Instance.animatedObjects.RemoveAt(k);
       }
     }
   }
@@ -227,7 +225,7 @@ public class TrolleyController : InputBase {
     for (int k = 0; k < this.filledPlaceHolders.Count; k ++) {
       if (this.filledPlaceHolders[k].childCount == 0) {
         this.freePlaceHolders.Add(this.filledPlaceHolders[k]);
-        this.filledPlaceHolders.RemoveAt(k);
+        this.filledPlaceHolders.RemoveAt(k--);
       }
     }
 
@@ -249,7 +247,7 @@ public class TrolleyController : InputBase {
           goodsInTrolley[i].spriteRenderer.sortingLayerName = "Default";
           this.filledPlaceHolders.Add(this.freePlaceHolders[i]);
           if(i == goodsInTrolley.Count - 1) {
-            for (int j = 0; j <= i; j++) {
+            for (int j = i; j >= 0; j--) {
               if(j < freePlaceHolders.Count) {
                 this.freePlaceHolders.RemoveAt(j);
               }
@@ -267,7 +265,7 @@ public class TrolleyController : InputBase {
     // Clears destroyed goods before the empty checks below.
     for (int i = 0; i < goodsInTrolley.Count; i++) {
             if(goodsInTrolley[i] == null)
-              goodsInTrolley.RemoveAt(i);
+              goodsInTrolley.RemoveAt(i--);
         }
 
     if (this.IsUiOpened) {
@@ -300,14 +298,15 @@ public class TrolleyController : InputBase {
     } else {
       PlaygroundController.Instance.isTouchEnabled = false;
 
-      // IsUiOpened becomes true only after 0.4 s and only if goods remain, so the outside-tap
-      // close in Update cannot fire mid-animation.
+      // IsUiOpened becomes true only after 0.4 s, so the outside-tap close in Update cannot fire
+      // mid-animation. The collider returns only if goods remain; an empty view closes on a tap
+      // outside.
       DOVirtual.DelayedCall(0.4f, () => {
         if (goodsInTrolley.Count != 0) {
-          IsUiOpened = true;
           Bc2d.enabled = true;
-          PlaygroundController.Instance.isTouchEnabled = true;
         }  
+        IsUiOpened = true;
+        PlaygroundController.Instance.isTouchEnabled = true;
 
         SetTouchGoodsInTrolley(true);
       });
@@ -361,7 +360,8 @@ public class TrolleyController : InputBase {
 
   public void Release () {
     foreach (GoodController good in this.goodsInTrolley) {
-      Destroy(good.gameObject);
+      if (good != null)
+        Destroy(good.gameObject);
     }
 
     foreach (Transform i in extraPlaceholder.gameObject.transform) {

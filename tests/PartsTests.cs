@@ -127,7 +127,7 @@ public class PartsTests
             cloud3.position = new Vector3(59, 5.8f, 0);
             Host.Step();
             Assert.Equal(-59f + Host.FrameTime, cloud3.position.x, 3);
-            Assert.Equal(0f, cloud3.position.y);
+            Assert.Equal(5.8f, cloud3.position.y);
         }
     }
 

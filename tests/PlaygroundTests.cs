@@ -361,6 +361,12 @@ public class PlaygroundTests
             x = Pc.shop.position.x;
             run.Do("wait 0.5");
             Assert.True(Pc.shop.position.x < x - 0.5f);
+
+            // Two goods through another opening and closing: both stay among the moved goods.
+            Take(run, 2, g => true);
+            run.Do("wait 1.2", "tap Trolley", "wait 0.6", "tap 0 -6.5", "wait 0.5");
+            Assert.Equal(2, Trolley.goodsInTrolley.Count);
+            Assert.All(Trolley.goodsInTrolley, g => Assert.Contains(g, Pc.animatedObjects));
         }
     }
 
@@ -488,6 +494,25 @@ public class PlaygroundTests
             Assert.False(Pc.isTutorial);
             Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Finger>(), f => f.gameObject.activeInHierarchy);
             Take(run, 1, g => true);
+        }
+    }
+
+    [Fact]
+    public void Rule16_AOneStepFingerHint_RunsItsCompletionCallbacksWhenItEnds()
+    {
+        // Job 16: a finger hint of one tap (the trolley tutorial's kind, not looped) ends after its tap and says so.
+        using (GameRun run = Game(2))
+        {
+            FingerManager.Init();
+            bool ended = false;
+            FingerTutorial hint = new FingerTutorial(new Tap(Trolley.transform, false)).OnComplete(() => ended = true);
+            hint.Play();
+            run.Do("wait 0.5");
+            Assert.True(hint.IsPlaying && !ended);
+            run.Do("wait 0.7");
+            Assert.True(ended);
+            Assert.False(hint.IsPlaying);
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Finger>(), f => f.gameObject.activeInHierarchy);
         }
     }
 

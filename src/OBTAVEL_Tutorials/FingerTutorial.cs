@@ -64,8 +64,8 @@ namespace OBTAVEL_Tutorials
             }
             else
             {
-                // A single primitive stops the tutorial when it ends and ignores SetLoops.
-                firstPrimitive.OnComplete<TutorialPrimitiveBase>(() => Stop());
+                // A single primitive completes the tutorial when it ends and ignores SetLoops.
+                firstPrimitive.OnComplete<TutorialPrimitiveBase>(() => Complete());
             }
         }
 

@@ -34,9 +34,8 @@ namespace Supermarket
                     {
                         allow = true;
                         index = Random.Range(0, dadShelve.goodsOnShelve.Count);
-                        // The name check only applies once dadTaskList is non-empty, so the first
-                        // pick is never rejected.
-                        if (dadTaskList.Count != 0)
+                        // Every pick, the first too, is checked against the names in taskGoodsList.
+                        if (taskGoodsList.Count != 0)
                         {
                             foreach (GoodController good in taskGoodsList)
                             {
