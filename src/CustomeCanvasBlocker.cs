@@ -12,6 +12,7 @@ public class CustomeCanvasBlocker : MonoBehaviour, IPointerClickHandler
     public static Action OnClick;
 
     private bool isActionAllow;
+    private Tween allowAction;
     void Action()
     {
         if (OnClick != null) OnClick();
@@ -24,7 +25,7 @@ public class CustomeCanvasBlocker : MonoBehaviour, IPointerClickHandler
 
     public void OnEnable()
     {
-        DOVirtual.DelayedCall(0.5f, () =>
+        allowAction = DOVirtual.DelayedCall(0.5f, () =>
         {
             isActionAllow = true;
         }, true);
@@ -32,6 +33,7 @@ public class CustomeCanvasBlocker : MonoBehaviour, IPointerClickHandler
 
     void OnDisable()
     {
+        allowAction.Kill();
         isActionAllow = false;
     }
 }

@@ -101,7 +101,10 @@ public class TimerController : MonoBehaviour
                     if (t.currTime <= float.Epsilon)
                     {
                         if (t.TimerEnd())
+                        {
                             RemoveTimer(t);
+                            i--;
+                        }
                     }
                 }
             }
@@ -142,6 +145,7 @@ public class TimerController : MonoBehaviour
             arrow.transform.DOPlay();
         else
             arrow.transform.DOPause();
+        inPause = !inPause;
     }
 
     private void OnDisable()

@@ -45,6 +45,9 @@ namespace Carusel
 
         private void Start()
         {
+            // OnEnable has already started the movement; it starts once more from here.
+            transform.DOKill();
+            StopAllCoroutines();
             transform.position = origin;
             switch(pathType){
                 case WayPathType.Path:

@@ -16,7 +16,8 @@ namespace Carusel
                     .Volume(.5f)
                     .Start();
                 // The button pops in first, then breathes between scale 1 and 1.1 with no end.
-                // Hiding kills that loop before shrinking.
+                // Showing and hiding kill the running tweens first.
+                transform.DOKill();
                 transform.DOScale(1, time).SetEase(Ease.OutBack).OnComplete(() =>
                 {
                     transform.DOScale(1.1f, 1f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);

@@ -38,7 +38,7 @@ namespace Carusel.BallsPool
         public override void Tap(Gesture g)
         {
             // A new rider is taken only while the pit is empty and a ticket is left; every other
-            // tap goes to the current rider.
+            // tap goes to the current rider, if there is one.
             if (currentCustomer == null && ParkController.Instance.ticketCounter > 0)
             {
                 if (g.pickedObject != null)
@@ -71,7 +71,7 @@ namespace Carusel.BallsPool
                 }
 
             }
-            else
+            else if (currentCustomer != null)
             {
                 // Rate limit: at most one bounce per second, and no bounce in the first 2 s of
                 // play.

@@ -147,9 +147,10 @@ namespace Carusel.BallsPool
         private void OnDisable()
         {
             transform.position = origin;
-            // Stops the walk-out tweens, so EndCarouselPlaying is not called if the ride is
-            // switched off mid-walk.
+            // Stops the walk-out tweens and their step sound, so EndCarouselPlaying is not called
+            // if the ride is switched off mid-walk.
             transform.DOKill();
+            OBTAVEL.AudioController.StopSound("step_sand");
 
             rb2d.isKinematic = true;
             anim.AnimationState.SetAnimation(0, idle, true);

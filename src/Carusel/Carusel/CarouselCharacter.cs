@@ -77,7 +77,10 @@ namespace Carusel.Carusel
 
         private void OnDisable()
         {
-            // Puts the character back at its scene position whenever the ride is switched off.
+            // Puts the character back at its scene position whenever the ride is switched off; a
+            // walk to the seat ends there with its tweens and step sound.
+            transform.DOKill();
+            OBTAVEL.AudioController.StopSound("step", StreamGroup.FX);
             transform.position = origin;
             anim.AnimationState.SetAnimation(0, idle, true);
         }

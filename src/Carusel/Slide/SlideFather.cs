@@ -85,11 +85,12 @@ namespace Carusel.Slide
                     anim.AnimationState.SetAnimation(0, scared, false);
                     anim.AnimationState.AddAnimation(0, idle, true, 0);
                     // The tween is started but not yielded, so the tap wait begins while he is
-                    // still stepping back.
+                    // still stepping back; a tap then ends the step back.
                     transform.DOMoveX(transform.position.x - 0.6f, scaredLength).SetEase(Ease.Linear).WaitForCompletion();
                     isNextAllow = true;
                     yield return new WaitWhile(() => !isNext);
                     isNext = false;
+                    transform.DOKill();
                     Move();
                     yield return transform.DOMove(startPoint.position, 0.2f).SetEase(Ease.Linear).WaitForCompletion();
                 }

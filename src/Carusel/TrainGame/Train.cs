@@ -77,6 +77,8 @@ namespace Carusel.TrainGame
         public void ResetPosition()
         {
             transform.localPosition = originPosition;
+            transform.rotation = rotateHolder[2];
+            direction = 1;
             mainBody.transform.rotation = Quaternion.Euler(Vector3.zero);
             slc.ChanageSortingLayer(SortingLayer.MIDDLE);
         }

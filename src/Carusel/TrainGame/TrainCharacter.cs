@@ -25,11 +25,13 @@ namespace Carusel.TrainGame
 
         /// <summary>
         /// This places the character straight into the seat with no walk or jump, for example after
-        /// a skin change. StopAllCoroutines cancels any boarding walk still running.
+        /// a skin change. Any boarding walk still running is cancelled with its tweens and step sound.
         /// </summary>
         public void SetInTrain(Train train)
         {
             StopAllCoroutines();
+            transform.DOKill();
+            OBTAVEL.AudioController.StopSound("step_sand", OBTAVEL.StreamGroup.FX);
 
             slcs.ChanageSortingLayer(SortingLayer.MIDDLE);
             train.SetCustomer(this);
