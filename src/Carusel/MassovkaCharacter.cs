@@ -45,7 +45,7 @@ namespace Carusel
 
         private void Start()
         {
-            // OnEnable has already started the movement; it starts once more from here.
+            // Stops the movement OnEnable already started, so it runs once, from here.
             transform.DOKill();
             StopAllCoroutines();
             transform.position = origin;
