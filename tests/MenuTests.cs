@@ -223,6 +223,13 @@ public class MenuTests
             run.Do("tap ShowRateMeButton", "wait 2");
             Assert.True(window.activeSelf);
             Assert.Equal(2, PlayerPrefs.GetInt("RateUs"));
+
+            // A closed window that is due shows again when its own rule asks.
+            run.Do("tap RateUsExit");
+            RateMePlugin.RateMeModule.ShowDialogue(false, false, true);
+            run.Do("wait 2");
+            Assert.True(window.activeSelf);
+            Assert.Equal(0f, window.transform.position.y);
         }
     }
 

@@ -180,7 +180,10 @@ namespace DordeTia
             // otherwise the app quits. A missing counter reads -1, so ShowCount 0 still needs at
             // least one Init.
             if (f_GetKey(k_Rate) >= ShowCount && f_GetKey(k_RateButton) != 666)
+            {
+                gameObject.SetActive(true);
                 StartCoroutine(_SetRateWindow(true));
+            }
             else
                 Application.Quit();
         }
@@ -288,10 +291,11 @@ namespace DordeTia
         }
 
         #endregion
+        private Vector3 m_buttonScale;
         private void f_ButtonPressedDown(Transform obj)
         {
-            // Shrinks by 10% to show the press; ButtonPressedUp restores scale one, not the prior
-            // scale.
+            // Shrinks by 10% to show the press; ButtonPressedUp restores the prior scale.
+            m_buttonScale = obj.localScale;
             obj.localScale -= new Vector3(obj.localScale.x * 0.1f,
                    obj.localScale.y * 0.1f,
                    obj.localScale.z * 0.1f);
@@ -299,7 +303,7 @@ namespace DordeTia
              
         private void f_ButtonPressedUp(Transform obj)
         {
-            obj.localScale = Vector3.one;
+            obj.localScale = m_buttonScale;
         }
     }
         [System.Serializable]
