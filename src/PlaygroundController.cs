@@ -564,7 +564,7 @@ public partial class PlaygroundController : MonoBehaviour
         // The ticket is won when countObjectOfTask is at least 5. It grows in
         // ShowResult(personage, list) once for each matching good owned by that character, so two
         // calls add together.
-        bool isWon = countObjectOfTask >= 5 ? true : false;
+        bool isWon = countObjectOfTask >= 5;
         OBTAVEL.BufferManager.SetVar(Vars.IsTicketWon, isWon);
         mother.GiveTicket(isWon);
     }
@@ -950,7 +950,7 @@ public partial class PlaygroundController : MonoBehaviour
             // The rate moves 0.1 toward easier after a loss and toward harder after a win, then is
             // clamped to [0, maxItemRate]. Example: maxItemRate 0.8, stored 0.5, ticket won gives
             // 0.4.
-            itemRate = isWon ? itemRate -= 0.1f : itemRate += 0.1f;
+            itemRate += isWon ? -0.1f : 0.1f;
             itemRate = Mathf.Clamp(itemRate, 0, maxItemRate);
         }
         else

@@ -41,7 +41,7 @@ public class ShelveController : MonoBehaviour {
             // Vector3.back places the good one unit toward the camera so it draws in front of the
             // shelf.
             good.transform.localPosition = Vector3.back;
-            good.name = good.spriteRenderer.sprite.name.ToString();
+            good.name = good.spriteRenderer.sprite.name;
             good.AdjustColliderSize();
             PlaygroundController.Instance.allGoodsList.Add(good);
         }
@@ -54,7 +54,7 @@ public class ShelveController : MonoBehaviour {
     /// </summary>
     public void RelocateGoods(GoodController item, float itemRate) {
         int delta = (int)(goodsOnShelve.Count * itemRate);
-        string name = item.spriteRenderer.sprite.name.ToString();
+        string name = item.spriteRenderer.sprite.name;
 
         // To adjust count of replaced elements
         for (int i = 0; i < delta; i++) {

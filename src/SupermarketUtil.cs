@@ -36,7 +36,7 @@ public class SupermarketUtil {
                 }
             } while (isCreate);
 
-            GameObject goodInstance = Object.Instantiate(goodPrefab) as GameObject;
+            GameObject goodInstance = Object.Instantiate(goodPrefab);
             GoodController good = goodInstance.GetComponent<GoodController>();
 
             good.transform.parent = taskGoodsPlaceholdersList[j];
@@ -85,9 +85,9 @@ public class SupermarketUtil {
         // Spawn new shelves for endless
         for (int i = 0; i < 6; i++) {
             if (i == 5) {
-                shelvesInstance = Object.Instantiate(shelves[0].gameObject, new Vector3(lastShelvePosition, shelves[0].transform.position.y, shelves[0].transform.position.z), shelves[0].transform.rotation) as GameObject;
+                shelvesInstance = Object.Instantiate(shelves[0].gameObject, new Vector3(lastShelvePosition, shelves[0].transform.position.y, shelves[0].transform.position.z), shelves[0].transform.rotation);
             } else {
-                shelvesInstance = Object.Instantiate(shelves[k].gameObject, new Vector3(lastShelvePosition, shelves[0].transform.position.y, shelves[0].transform.position.z), shelves[0].transform.rotation) as GameObject;
+                shelvesInstance = Object.Instantiate(shelves[k].gameObject, new Vector3(lastShelvePosition, shelves[0].transform.position.y, shelves[0].transform.position.z), shelves[0].transform.rotation);
             }
 
             ShelveController shelve = shelvesInstance.GetComponent<ShelveController>();
@@ -116,7 +116,7 @@ public class SupermarketUtil {
 
             k += 3;
         }
-        shelvesInstance = Object.Instantiate(shelves[0].gameObject, new Vector3(lastShelvePosition, shelves[0].transform.position.y, shelves[0].transform.position.z), shelves[0].transform.rotation) as GameObject;
+        shelvesInstance = Object.Instantiate(shelves[0].gameObject, new Vector3(lastShelvePosition, shelves[0].transform.position.y, shelves[0].transform.position.z), shelves[0].transform.rotation);
         ShelveController shelveState = shelvesInstance.GetComponent<ShelveController>();
 
         shelves.Add(shelveState);
@@ -150,7 +150,7 @@ public class SupermarketUtil {
                 spawn = Random.Range(0, tempRandomShelvesPrefabs.Length);
             } while (tempRandomShelvesPrefabs[spawn] >= 2);
             tempRandomShelvesPrefabs[spawn]++;
-            GameObject tmp = Object.Instantiate(shelvesPrefabs[spawn]) as GameObject;
+            GameObject tmp = Object.Instantiate(shelvesPrefabs[spawn]);
             ShelveController shelve = tmp.GetComponent<ShelveController>();
 
             shelves.Add(shelve);

@@ -91,7 +91,7 @@ namespace Supermarket
         {
             foreach(GameObject ga in skinsElementsNew)
             {
-                ga.gameObject.SetActive(true);
+                ga.SetActive(true);
             }
             body.SetActive(false);
         }
