@@ -342,8 +342,7 @@ public class ButtonController : InputBase
 
     public void OpenWWW()
     {
-        string myWWWURL = "http://www.studio.example/";
-        Application.OpenURL (myWWWURL);
+        Application.OpenURL ("http://www.studio.example/");
     }
 	
 	/// <summary>

@@ -107,8 +107,7 @@ namespace DordeTia
                         {
 							f_ButtonPressedDown(obj.transform);
 							m_buttonRateIsPress = true;
-							string _PAckName = "market://details?id=" + AppPackageNAme;
-                            Application.OpenURL(_PAckName);
+                            Application.OpenURL("market://details?id=" + AppPackageNAme);
                             // Rated: the window is not due again (f_ShowAtempt).
                             f_IsRate();
                             
@@ -259,10 +258,7 @@ namespace DordeTia
 
             if (f_GetKey(k_Rate) >= 0)
             {
-                int fKey = 0;
-                fKey = f_GetKey(k_Rate);
-                fKey++;
-                f_SetKey(k_Rate, fKey);
+                f_SetKey(k_Rate, f_GetKey(k_Rate) + 1);
             }
         }
 
