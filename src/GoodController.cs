@@ -122,7 +122,7 @@ public class GoodController : InputBase
     {
         Vector2 size = spriteRenderer.sprite.bounds.size;
         Bc2d.size = size;
-        Bc2d.offset = new Vector2(0f, 0f);
+        Bc2d.offset = Vector2.zero;
     }
 
     /// <summary>
@@ -138,7 +138,7 @@ public class GoodController : InputBase
 
             try
             {
-                obj.transform.DORotate(new Vector3(0, 0, 0), 0.5f);
+                obj.transform.DORotate(Vector3.zero, 0.5f);
             }
             catch
             {
@@ -146,7 +146,7 @@ public class GoodController : InputBase
             }
             if (obj.CompareTag("heap"))
             {
-                obj.transform.DOLocalMove(new Vector3(0, 0, 0), 0.5f).OnComplete(() =>
+                obj.transform.DOLocalMove(Vector3.zero, 0.5f).OnComplete(() =>
                 {
                     for (int i = 0; i < PlaygroundController.Instance.animatedObjects.Count; i++)
                     {
@@ -161,7 +161,7 @@ public class GoodController : InputBase
             }
             else
             {
-                obj.transform.DOLocalMove(new Vector3(0, 0, 0), 0.5f).OnComplete(() =>
+                obj.transform.DOLocalMove(Vector3.zero, 0.5f).OnComplete(() =>
                 {
                     for (int i = 0; i < PlaygroundController.Instance.animatedObjects.Count; i++)
                     {

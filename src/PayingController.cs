@@ -117,7 +117,7 @@ public class PayingController : MonoBehaviour
         {
             // Moves the good to the belt's depth so it draws with the lane.
             NewGood.transform.position = new Vector3(NewGood.transform.position.x, NewGood.transform.position.y, ConvayerLane.transform.position.z);
-            NewGood.transform.DORotate(new Vector3(0f, 0f, 0f), 1.0f).SetDelay(delayTime_).OnComplete(delegate {
+            NewGood.transform.DORotate(Vector3.zero, 1.0f).SetDelay(delayTime_).OnComplete(delegate {
                 NewGood.spriteRenderer.sortingLayerName = SortingLayerChanger.sortingLayerDic[SortingLayer.BACK];
             });
             NewGood.transform.DOMoveX(ConvayerLane.transform.position.x - 3, 1.0f).SetDelay(delayTime_);

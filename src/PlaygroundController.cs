@@ -124,8 +124,8 @@ public partial class PlaygroundController : MonoBehaviour
     private bool isResultCompleted;
 
     [SerializeField] private Collider2D palteC2d;
-    Vector3 zeroVec = new Vector3(0, 0, 0);
-    Vector3 oneVec = new Vector3(1, 1, 1);
+    Vector3 zeroVec = Vector3.zero;
+    Vector3 oneVec = Vector3.one;
     private SupermarketUtil supermarketUtils;
     private Camera mainCamera;
 

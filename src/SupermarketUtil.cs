@@ -40,7 +40,7 @@ public class SupermarketUtil {
             GoodController good = goodInstance.GetComponent<GoodController>();
 
             good.transform.parent = taskGoodsPlaceholdersList[j];
-            good.transform.localPosition = new Vector3(0, 0, 0);
+            good.transform.localPosition = Vector3.zero;
             good.name = tmpShelveS.goodsOnShelve[randomGood].name;
 
             // Heap goods display a pile sprite, so the task icon looks up the single-item sprite

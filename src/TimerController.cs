@@ -135,7 +135,7 @@ public class TimerController : MonoBehaviour
         timer.OnKill(() =>
         {
             backIndicator.fillAmount = 1;
-            arrow.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+            arrow.transform.rotation = Quaternion.identity;
         }).Kill();
     }
 
@@ -154,7 +154,7 @@ public class TimerController : MonoBehaviour
             timer.OnKill(() =>
             {
                 backIndicator.fillAmount = 1;
-                arrow.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+                arrow.transform.rotation = Quaternion.identity;
             }).Kill();
     }
 

@@ -33,7 +33,7 @@ public class TrolleyController : InputBase {
     Bc2d = GetComponent<BoxCollider2D>();
     animator = GetComponent<Animator>();
     // The enlarged trolley view starts hidden at zero scale.
-    this.trolleyUIBackground.localScale = new Vector3(0f, 0f, 0f);
+    this.trolleyUIBackground.localScale = Vector3.zero;
   }
 
   public void freeze() {
@@ -94,7 +94,7 @@ public class TrolleyController : InputBase {
     // drops by one.
     for (int i = 0; i < PlaygroundController.Instance.taskGoodsList.Count; i++) {
       if (PlaygroundController.Instance.taskGoodsList[i].name == item.name) {
-        PlaygroundController.Instance.taskDashesList[i].transform.localScale = new Vector3 (0f, 0f, 0f);
+        PlaygroundController.Instance.taskDashesList[i].transform.localScale = Vector3.zero;
         PlaygroundController.Instance.taskGoodsInTrolleyCount--;
         PlaygroundController.Instance.CheckIfTaskComplete ();
         break;
@@ -172,7 +172,7 @@ public class TrolleyController : InputBase {
     for (int i = 0; i < goodsInTrolley.Count; i++) {
       if (goodsInTrolley[i] != null) {
         goodsInTrolley[i].spriteRenderer.sortingLayerName = "interface";
-        goodsInTrolley[i].transform.DORotate (new Vector3 (0, 0, 0), 0.3f);
+        goodsInTrolley[i].transform.DORotate (Vector3.zero, 0.3f);
         goodsInTrolley[i].transform.DOMove (new Vector3(trolleyUIPlaceholders[i].position.x, trolleyUIPlaceholders[i].position.y, 0), .3f);
       }
     }
@@ -186,7 +186,7 @@ public class TrolleyController : InputBase {
         if (i < filledPlaceHolders.Count && i < goodsInTrolley.Count) {
           if (filledPlaceHolders[i] != null) { 
             goodsInTrolley[i].transform.parent = filledPlaceHolders[i];
-            goodsInTrolley[i].transform.DOLocalMove (new Vector3 (0, 0, 0), 0.3f);
+            goodsInTrolley[i].transform.DOLocalMove (Vector3.zero, 0.3f);
             // Int Range gives a tilt of 0 to 69 degrees.
             goodsInTrolley[i].transform.DORotate (new Vector3 (0, 0, UnityEngine.Random.Range (0, 70)), 0.3f);
             goodsInTrolley[i].spriteRenderer.sortingLayerName = "Middle";
@@ -216,7 +216,7 @@ public class TrolleyController : InputBase {
   void UpdateTaskList () {
     if(goodsInTrolley.Count == 0) {
       foreach (Transform item in PlaygroundController.Instance.taskDashesList) {
-        item.localScale = new Vector3(0f, 0f, 0f);
+        item.localScale = Vector3.zero;
       }
     }
   }
@@ -242,7 +242,7 @@ public class TrolleyController : InputBase {
         print("i=" + i);
         if(goodsInTrolley[i] != null) {
           goodsInTrolley[i].transform.parent = TrolleyPlaceHolders[i];
-          goodsInTrolley[i].transform.DOLocalMove (new Vector3 (0, 0, 0), 0.3f);
+          goodsInTrolley[i].transform.DOLocalMove (Vector3.zero, 0.3f);
           goodsInTrolley[i].transform.DORotate (new Vector3 (0, 0, UnityEngine.Random.Range (0, 70)), 0.3f);
           goodsInTrolley[i].spriteRenderer.sortingLayerName = "Default";
           this.filledPlaceHolders.Add(this.freePlaceHolders[i]);
@@ -292,7 +292,7 @@ public class TrolleyController : InputBase {
       UpdateTaskList();
       PlaygroundController.Instance.CheckIfTaskComplete();
       
-      this.trolleyUIBackground.DOScale (new Vector3 (0f, 0f, 0f), 0.3f);
+      this.trolleyUIBackground.DOScale (Vector3.zero, 0.3f);
       PlaygroundController.Instance.gameState = GameStates.Playing;
              
     } else {

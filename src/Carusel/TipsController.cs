@@ -41,8 +41,8 @@ namespace Carusel
 
         public void PlaySoundTips()
         {
-            // The upper bound is exclusive, so indices 0 to 3 cover all four phrases.
-            AudioController.PlaySound(uvPhrase[Random.Range(0, 4)], StreamGroup.VOICE);
+            // The upper bound is exclusive, so every phrase can be picked.
+            AudioController.PlaySound(uvPhrase[Random.Range(0, uvPhrase.Length)], StreamGroup.VOICE);
         }
 
         /// <summary>

@@ -139,7 +139,7 @@ namespace DordeTia
                             f_SetKey(k_Rate, 0);
                         }
                         // The rate button stays inactive until some star is chosen.
-                        buttonRate.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1);
+                        buttonRate.GetComponent<SpriteRenderer>().color = Color.white;
                         buttonRate.GetComponent<BoxCollider>().enabled = true;
                     }
                 }
@@ -166,7 +166,7 @@ namespace DordeTia
                 // Stars up to and including index are opaque, the rest half transparent; e.g.
                 // index 2 lights stars 0, 1 and 2.
                 if (i <= index)
-                    ml_ListGO[i].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
+                    ml_ListGO[i].GetComponent<SpriteRenderer>().color = Color.white;
                 else
                     ml_ListGO[i].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.5f);
             }
