@@ -262,11 +262,11 @@ public class GoodController : InputBase
                 newObj.transform.parent = this.gameObject.transform;
                 newController.Init();
                 /// сравниваем наш товар список товаров "двойников", и определяем его имя
-                foreach (Sprite i in parentShelve.goodsSpritesList)
+                foreach (Sprite sprite in parentShelve.goodsSpritesList)
                 {
-                    if (spriteRenderer.sprite.name == i.name)
+                    if (spriteRenderer.sprite.name == sprite.name)
                     {
-                        newController.spriteRenderer.sprite = i;
+                        newController.spriteRenderer.sprite = sprite;
                         newController.AdjustColliderSize();
                         newObj.name = newController.spriteRenderer.sprite.name; /// меняем имя обьекта на двойнике на новое
                         ///ПРОВЕРКА НА ЗАДАНИЕ
@@ -281,23 +281,23 @@ public class GoodController : InputBase
                             {
                                 if (TrolleyController.Instance.IsHasRoom())
                                 {
-                                    bool flag = false;
+                                    bool isNameInTrolley = false;
                                     PlaygroundController.Instance.taskDashesList[k].transform.DOScale(dashScale, 0.4f).SetEase(Ease.OutBack);
                                     /// проверяем товар в тележке с этим названием
-                                    foreach (GoodController j in TrolleyController.Instance.goodsInTrolley)
+                                    foreach (GoodController trolleyGood in TrolleyController.Instance.goodsInTrolley)
                                     {
-                                        if (j != null && (newObj.name == j.name))
+                                        if (trolleyGood != null && (newObj.name == trolleyGood.name))
                                         {
-                                            flag = true;
+                                            isNameInTrolley = true;
                                         }
                                     }
-                                    if (!flag)
+                                    if (!isNameInTrolley)
                                     {
-                                        foreach (GoodController j in PlaygroundController.Instance.taskGoodsList)
+                                        foreach (GoodController taskGood in PlaygroundController.Instance.taskGoodsList)
                                         {
-                                            if (j != null)
+                                            if (taskGood != null)
                                             {
-                                                if (j.name == newObj.name)
+                                                if (taskGood.name == newObj.name)
                                                 {
                                                     PlaygroundController.Instance.taskGoodsInTrolleyCount++; /// увеличиваем кол-во товаров для задания
                                                     PlaygroundController.Instance.CheckIfTaskComplete();
@@ -329,25 +329,25 @@ public class GoodController : InputBase
                     {
                         if (TrolleyController.Instance.IsHasRoom())
                         {
-                            bool flag = false;
+                            bool isNameInTrolley = false;
                             PlaygroundController.Instance.taskDashesList[k].transform.DOScale(dashScale, 0.4f).SetEase(Ease.OutBack);
                             /// проверяем товар в тележке с этим названием
-                            foreach (GoodController i in TrolleyController.Instance.goodsInTrolley)
+                            foreach (GoodController trolleyGood in TrolleyController.Instance.goodsInTrolley)
                             {
-                                if (i != null)
+                                if (trolleyGood != null)
                                 {
-                                    if (gameObject.name == i.name)
+                                    if (gameObject.name == trolleyGood.name)
                                     {
-                                        flag = true;
+                                        isNameInTrolley = true;
                                         break;
                                     }
                                 }
                             }
-                            if (!flag)
+                            if (!isNameInTrolley)
                             {
-                                foreach (GoodController j in PlaygroundController.Instance.taskGoodsList)
+                                foreach (GoodController taskGood in PlaygroundController.Instance.taskGoodsList)
                                 {
-                                    if (j.name == name)
+                                    if (taskGood.name == name)
                                     {
                                         PlaygroundController.Instance.taskGoodsInTrolleyCount++;
                                         PlaygroundController.Instance.CheckIfTaskComplete();
@@ -373,10 +373,10 @@ public class GoodController : InputBase
     {
         bool isInTrolley = false;
         /// ПРОИГРЫВАЕМ ЗВУК ЕСЛИ ТОВАР НЕ ВЗЯТ
-        foreach (GoodController i in TrolleyController.Instance.goodsInTrolley)
+        foreach (GoodController trolleyGood in TrolleyController.Instance.goodsInTrolley)
         {
             // A good already in the trolley does not speak its name again.
-            if (Equals(i))
+            if (Equals(trolleyGood))
             {
                 isInTrolley = true;
                 break;

@@ -90,10 +90,10 @@ public class PayingController : MonoBehaviour
         TrolleyController.Instance.Bc2d.enabled = false;
         PlaygroundController.Instance.isCheckOutButtonAppeared = true;
 
-        foreach (GoodController NewGood in PlaygroundController.Instance.animatedObjects)
+        foreach (GoodController good in PlaygroundController.Instance.animatedObjects)
         {
-            if(NewGood != null)
-                NewGood.Bc2d.enabled = false;
+            if(good != null)
+                good.Bc2d.enabled = false;
         }
         PlaygroundController.Instance.ActiveAllProducts(false);
         PlaygroundController.Instance.batya.Stand();
@@ -113,21 +113,21 @@ public class PayingController : MonoBehaviour
         }
                var count = 0;
         PlaygroundController.Instance.cashier.animator.SetBool("ButtonPress",true);
-        foreach (GoodController NewGood in TrolleyController.Instance.goodsInTrolley)
+        foreach (GoodController good in TrolleyController.Instance.goodsInTrolley)
         {
             // Moves the good to the belt's depth so it draws with the lane.
-            NewGood.transform.position = new Vector3(NewGood.transform.position.x, NewGood.transform.position.y, ConvayerLane.transform.position.z);
-            NewGood.transform.DORotate(Vector3.zero, 1.0f).SetDelay(delayTime_).OnComplete(delegate {
-                NewGood.spriteRenderer.sortingLayerName = SortingLayerChanger.sortingLayerDic[SortingLayer.BACK];
+            good.transform.position = new Vector3(good.transform.position.x, good.transform.position.y, ConvayerLane.transform.position.z);
+            good.transform.DORotate(Vector3.zero, 1.0f).SetDelay(delayTime_).OnComplete(delegate {
+                good.spriteRenderer.sortingLayerName = SortingLayerChanger.sortingLayerDic[SortingLayer.BACK];
             });
-            NewGood.transform.DOMoveX(ConvayerLane.transform.position.x - 3, 1.0f).SetDelay(delayTime_);
-            NewGood.transform.DOMoveY(transform.position.y + 2, 0.5f).SetDelay(delayTime_).OnComplete(delegate {
+            good.transform.DOMoveX(ConvayerLane.transform.position.x - 3, 1.0f).SetDelay(delayTime_);
+            good.transform.DOMoveY(transform.position.y + 2, 0.5f).SetDelay(delayTime_).OnComplete(delegate {
                 ButtonPress();
-                NewGood.transform.DOMoveY(ConvayerLane.transform.position.y + NewGood.spriteRenderer.sprite.bounds.size.y * 0.3f, 0.5f).SetEase(Ease.InBack).OnComplete(delegate {
-                    NewGood.transform.DOMoveX(NewGood.transform.position.x + 7, 1.8f).SetEase(Ease.Linear).OnComplete(delegate {
-                        NewGood.transform.DOMoveX(bagsTransform.transform.position.x, 0.5f);
-                        NewGood.transform.DOMoveY(bagsTransform.transform.position.y + 4, 0.25f).SetEase(Ease.InBack).OnComplete(delegate {
-                            NewGood.transform.DOMoveY(bagsTransform.transform.position.y, 0.25f).SetEase(Ease.InBack);
+                good.transform.DOMoveY(ConvayerLane.transform.position.y + good.spriteRenderer.sprite.bounds.size.y * 0.3f, 0.5f).SetEase(Ease.InBack).OnComplete(delegate {
+                    good.transform.DOMoveX(good.transform.position.x + 7, 1.8f).SetEase(Ease.Linear).OnComplete(delegate {
+                        good.transform.DOMoveX(bagsTransform.transform.position.x, 0.5f);
+                        good.transform.DOMoveY(bagsTransform.transform.position.y + 4, 0.25f).SetEase(Ease.InBack).OnComplete(delegate {
+                            good.transform.DOMoveY(bagsTransform.transform.position.y, 0.25f).SetEase(Ease.InBack);
                             // count is shared by all callbacks; the last good to reach the bags
                             // stops the cashier button animation and starts paying, which assumes
                             // the trolley list is unchanged meanwhile.

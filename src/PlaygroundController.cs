@@ -1038,14 +1038,14 @@ public partial class PlaygroundController : MonoBehaviour
         // Needs at least two shelves and a non-empty second shelf. The tutorial waits until the
         // hippo is within 7.5 units of a random good on it.
         ShelveController shelve = shelves[1];
-        GoodController goods = shelve.goodsOnShelve[UnityEngine.Random.Range(0, shelve.goodsOnShelve.Count)];
-        yield return new WaitWhile(() => { return Mathf.Abs(hippo.transform.position.x - goods.transform.position.x) > 7.5f; });
+        GoodController tutorialGood = shelve.goodsOnShelve[UnityEngine.Random.Range(0, shelve.goodsOnShelve.Count)];
+        yield return new WaitWhile(() => { return Mathf.Abs(hippo.transform.position.x - tutorialGood.transform.position.x) > 7.5f; });
 
         gameState = GameStates.Paused;
         ActiveAllAnimator(false);
 
-        goods.Bc2d.enabled = true;
-        trolleyTutorial.Show(goods.transform);
+        tutorialGood.Bc2d.enabled = true;
+        trolleyTutorial.Show(tutorialGood.transform);
 
         yield return new WaitWhile(() => { return !trolleyTutorial.isNextStep; });
         gameState = GameStates.Playing;
@@ -1079,10 +1079,10 @@ public partial class PlaygroundController : MonoBehaviour
     void AddTutorialElement()
     {
         ShelveController shelve = shelves[1];
-        GoodController goods = shelve.goodsOnShelve[UnityEngine.Random.Range(0, shelve.goodsOnShelve.Count)];
+        GoodController tutorialGood = shelve.goodsOnShelve[UnityEngine.Random.Range(0, shelve.goodsOnShelve.Count)];
         foreach (GoodController good in taskGoodsList)
         {
-            if (good.name == goods.name)
+            if (good.name == tutorialGood.name)
             {
                 AddTutorialElement();
                 return;

@@ -13,56 +13,56 @@ public class SupermarketUtil {
             taskGoodsPlaceholdersList.Add(item);
         }
 
-        bool isCreate = true;
-        ShelveController tmpShelveS;
+        bool isDuplicate = true;
+        ShelveController taskShelve;
         int randomGood = 0;
-        int tmp = 1;
+        int shelveIndex = 1;
         int j = 0;
 
-        while (tmp < shelves.Count) {
-            tmpShelveS = shelves[tmp];
+        while (shelveIndex < shelves.Count) {
+            taskShelve = shelves[shelveIndex];
 
             // Rerolls until the name is new. A shelf whose goods all duplicate names already
             // chosen would loop forever.
             do {
-                isCreate = false;
-                randomGood = Random.Range(0, tmpShelveS.goodsOnShelve.Count);
+                isDuplicate = false;
+                randomGood = Random.Range(0, taskShelve.goodsOnShelve.Count);
                 if (taskGoodsList.Count != 0) {
                     foreach (GoodController item in taskGoodsList) {
-                        if (tmpShelveS.goodsOnShelve[randomGood].name == item.name) {
-                            isCreate = true;
+                        if (taskShelve.goodsOnShelve[randomGood].name == item.name) {
+                            isDuplicate = true;
                         }
                     }
                 }
-            } while (isCreate);
+            } while (isDuplicate);
 
             GameObject goodInstance = Object.Instantiate(goodPrefab);
             GoodController good = goodInstance.GetComponent<GoodController>();
 
             good.transform.parent = taskGoodsPlaceholdersList[j];
             good.transform.localPosition = Vector3.zero;
-            good.name = tmpShelveS.goodsOnShelve[randomGood].name;
+            good.name = taskShelve.goodsOnShelve[randomGood].name;
 
             // Heap goods display a pile sprite, so the task icon looks up the single-item sprite
             // by name instead.
-            if (tmpShelveS.goodsOnShelve[randomGood].isHeap) {
-                foreach (Sprite item in tmpShelveS.goodsSpritesList) {
+            if (taskShelve.goodsOnShelve[randomGood].isHeap) {
+                foreach (Sprite item in taskShelve.goodsSpritesList) {
                     if (good.name == item.name) {
                         good.spriteRenderer.sprite = item;
                     }
                 }
             } else {
-                good.spriteRenderer.sprite = tmpShelveS.goodsOnShelve[randomGood].spriteRenderer.sprite;
+                good.spriteRenderer.sprite = taskShelve.goodsOnShelve[randomGood].spriteRenderer.sprite;
             }
             taskGoodsList.Add(good);
 
             // A positive rate spreads the chosen good across part of that shelf, making it easier
             // to find.
             if (itemRate > 0) {
-                tmpShelveS.RelocateGoods(good, itemRate);
+                taskShelve.RelocateGoods(good, itemRate);
             }
 
-            tmp += 3;
+            shelveIndex += 3;
             j++;
         }
         
@@ -81,19 +81,19 @@ public class SupermarketUtil {
     /// </summary>
     public void AddExtraShelves(List<ShelveController> shelves, ref float lastShelvePosition, Transform shelvesGroup, List<GoodController> taskGoodsList, List<GoodController> allGoodsList, George george) {
         int k = 1;
-        GameObject shelvesInstance;
+        GameObject shelveInstance;
         // Spawn new shelves for endless
         for (int i = 0; i < 6; i++) {
             if (i == 5) {
-                shelvesInstance = Object.Instantiate(shelves[0].gameObject, new Vector3(lastShelvePosition, shelves[0].transform.position.y, shelves[0].transform.position.z), shelves[0].transform.rotation);
+                shelveInstance = Object.Instantiate(shelves[0].gameObject, new Vector3(lastShelvePosition, shelves[0].transform.position.y, shelves[0].transform.position.z), shelves[0].transform.rotation);
             } else {
-                shelvesInstance = Object.Instantiate(shelves[k].gameObject, new Vector3(lastShelvePosition, shelves[0].transform.position.y, shelves[0].transform.position.z), shelves[0].transform.rotation);
+                shelveInstance = Object.Instantiate(shelves[k].gameObject, new Vector3(lastShelvePosition, shelves[0].transform.position.y, shelves[0].transform.position.z), shelves[0].transform.rotation);
             }
 
-            ShelveController shelve = shelvesInstance.GetComponent<ShelveController>();
+            ShelveController shelve = shelveInstance.GetComponent<ShelveController>();
 
             shelves.Add(shelve);
-            shelvesInstance.transform.parent = shelvesGroup;
+            shelveInstance.transform.parent = shelvesGroup;
 
             foreach (GoodController item in shelve.goodsOnShelve) {
                 if (!george.IsBadBoy) {
@@ -110,23 +110,23 @@ public class SupermarketUtil {
                 item.Init();
             }
 
-            shelvesInstance.transform.localScale = shelves[0].transform.localScale;
+            shelveInstance.transform.localScale = shelves[0].transform.localScale;
             // Shelves overlap by 1.6 units; the initial layout uses 1.65.
             lastShelvePosition += (shelve.spriteRenderer.sprite.bounds.size.x - 1.6f);
 
             k += 3;
         }
-        shelvesInstance = Object.Instantiate(shelves[0].gameObject, new Vector3(lastShelvePosition, shelves[0].transform.position.y, shelves[0].transform.position.z), shelves[0].transform.rotation);
-        ShelveController shelveState = shelvesInstance.GetComponent<ShelveController>();
+        shelveInstance = Object.Instantiate(shelves[0].gameObject, new Vector3(lastShelvePosition, shelves[0].transform.position.y, shelves[0].transform.position.z), shelves[0].transform.rotation);
+        ShelveController lastShelve = shelveInstance.GetComponent<ShelveController>();
 
-        shelves.Add(shelveState);
-        shelvesInstance.transform.parent = shelvesGroup;
-        foreach (GoodController item in shelveState.goodsOnShelve) {
+        shelves.Add(lastShelve);
+        shelveInstance.transform.parent = shelvesGroup;
+        foreach (GoodController item in lastShelve.goodsOnShelve) {
             allGoodsList.Add(item);
             item.parentShelve = item.transform.parent.transform.parent.transform.parent.gameObject.GetComponent<ShelveController>();
             item.Init();
         }
-        shelvesInstance.transform.localScale = shelves[0].transform.localScale;
+        shelveInstance.transform.localScale = shelves[0].transform.localScale;
     }
     public bool CheckTheContents(string name, List<GoodController> listGoods) {
         foreach (GoodController item in listGoods) {
@@ -143,19 +143,19 @@ public class SupermarketUtil {
     /// </summary>
     public void LocateShelvesRandomly(GameObject[] shelvesPrefabs, List<ShelveController> shelves, Transform shelvesGroup, ref float lastShelvePosition, ref Transform gameBounds) {
         lastShelvePosition = OBTAVEL.GetScreen.left;
-        int[] tempRandomShelvesPrefabs = new int[shelvesPrefabs.Length];
+        int[] placedCounts = new int[shelvesPrefabs.Length];
         for (int i = 0; i < (shelvesPrefabs.Length * 2); i++) {
             int spawn = 0;
             do {
-                spawn = Random.Range(0, tempRandomShelvesPrefabs.Length);
-            } while (tempRandomShelvesPrefabs[spawn] >= 2);
-            tempRandomShelvesPrefabs[spawn]++;
-            GameObject tmp = Object.Instantiate(shelvesPrefabs[spawn]);
-            ShelveController shelve = tmp.GetComponent<ShelveController>();
+                spawn = Random.Range(0, placedCounts.Length);
+            } while (placedCounts[spawn] >= 2);
+            placedCounts[spawn]++;
+            GameObject shelveInstance = Object.Instantiate(shelvesPrefabs[spawn]);
+            ShelveController shelve = shelveInstance.GetComponent<ShelveController>();
 
             shelves.Add(shelve);
-            tmp.transform.position = new Vector3(lastShelvePosition, 0.75f, 0);
-            tmp.transform.parent = shelvesGroup;
+            shelveInstance.transform.position = new Vector3(lastShelvePosition, 0.75f, 0);
+            shelveInstance.transform.parent = shelvesGroup;
             lastShelvePosition += (shelve.spriteRenderer.sprite.bounds.size.x - 1.65f);
             gameBounds.position = new Vector3(lastShelvePosition - 1, 0, 0);
         }
@@ -163,22 +163,22 @@ public class SupermarketUtil {
 
     public void GenerateShelvesGoods(List<ShelveController> shelves) {
         Dictionary<ShelveTypes, List<string>> listGoods = new Dictionary<ShelveTypes, List<string>>();
-        List<string> tmpList = new List<string>();
+        List<string> takenNames = new List<string>();
         int randomGood = 0;
         // Chooses a distinct sprite name for every third shelf. This loops forever if a shelf
         // offers only names already taken.
         for (int i = 1; i < shelves.Count; i += 3) {
-            ShelveController shelveState = shelves[i];
-            randomGood = Random.Range(0, shelveState.goodsSpritesList.Count);
-            while (tmpList.Contains(shelveState.goodsSpritesList[randomGood].name)) {
-                randomGood = Random.Range(0, shelveState.goodsSpritesList.Count);
+            ShelveController shelve = shelves[i];
+            randomGood = Random.Range(0, shelve.goodsSpritesList.Count);
+            while (takenNames.Contains(shelve.goodsSpritesList[randomGood].name)) {
+                randomGood = Random.Range(0, shelve.goodsSpritesList.Count);
             }
-            tmpList.Add(shelveState.goodsSpritesList[randomGood].name);
+            takenNames.Add(shelve.goodsSpritesList[randomGood].name);
 
-            if (listGoods.ContainsKey(shelveState.type)) {
-                listGoods[shelveState.type].Add(shelveState.goodsSpritesList[randomGood].name);
+            if (listGoods.ContainsKey(shelve.type)) {
+                listGoods[shelve.type].Add(shelve.goodsSpritesList[randomGood].name);
             } else {
-                listGoods.Add(shelveState.type, new List<string> { shelveState.goodsSpritesList[randomGood].name });
+                listGoods.Add(shelve.type, new List<string> { shelve.goodsSpritesList[randomGood].name });
             }
         }
     }

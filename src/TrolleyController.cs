@@ -107,23 +107,23 @@ public class TrolleyController : InputBase {
   }
 
   public Transform GetFreePlaceHolder (GoodController similar) {
-    Transform temp;
+    Transform place;
 
     // When full, PopOutFirst evicts the oldest good and reuses its slot. Every other mode returns
     // extraPlaceholder.
     if (!IsHasRoom ()) {
       switch (PlaygroundController.Instance.TrolleyControl) {
         case FullTrolleyAction.PopOutFirst:
-          temp = goodsInTrolley[0].transform.parent;
+          place = goodsInTrolley[0].transform.parent;
           goodsInTrolley[0].transform.parent = base.transform;
-          GoodController ctemp = goodsInTrolley[0];
-          Owners.Remove(ctemp);
-          ctemp.transform.DOMoveX(-5, 0.5f);
-          ctemp.transform.DOMoveY(10, 0.5f).OnComplete(() => {
-            Destroy(ctemp.gameObject);
+          GoodController oldestGood = goodsInTrolley[0];
+          Owners.Remove(oldestGood);
+          oldestGood.transform.DOMoveX(-5, 0.5f);
+          oldestGood.transform.DOMoveY(10, 0.5f).OnComplete(() => {
+            Destroy(oldestGood.gameObject);
           }); 
           goodsInTrolley.RemoveAt(0);
-          return temp;
+          return place;
         
         case FullTrolleyAction.PutBack:
             return extraPlaceholder;
@@ -145,9 +145,9 @@ public class TrolleyController : InputBase {
     // Random.Range with ints excludes the upper bound. freePlaceHolders must not be empty here.
     int random = UnityEngine.Random.Range (0, freePlaceHolders.Count);
     filledPlaceHolders.Add (freePlaceHolders[random]);
-    temp = freePlaceHolders[random];
+    place = freePlaceHolders[random];
     freePlaceHolders.RemoveAt (random);
-    return temp;
+    return place;
   }
 
   public void AddToTrolley (GoodController obj, Characters owner) {
@@ -344,13 +344,13 @@ public class TrolleyController : InputBase {
   public void Init () {
     this.Owners = new Dictionary<GoodController, Characters>();
 
-    foreach (Transform i in this.trolleyUIPlaceholdersGroup) {
-      this.trolleyUIPlaceholders.Add(i);
+    foreach (Transform placeholder in this.trolleyUIPlaceholdersGroup) {
+      this.trolleyUIPlaceholders.Add(placeholder);
     }
 
-    foreach (Transform i in this.placeholdersGroup) {
-      this.freePlaceHolders.Add(i);
-      this.TrolleyPlaceHolders.Add(i);
+    foreach (Transform placeholder in this.placeholdersGroup) {
+      this.freePlaceHolders.Add(placeholder);
+      this.TrolleyPlaceHolders.Add(placeholder);
     }
 
     Bc2d.enabled = false;
@@ -364,8 +364,8 @@ public class TrolleyController : InputBase {
         Destroy(good.gameObject);
     }
 
-    foreach (Transform i in extraPlaceholder.gameObject.transform) {
-      Destroy(i.gameObject);
+    foreach (Transform child in extraPlaceholder.gameObject.transform) {
+      Destroy(child.gameObject);
     }
 
     this.goodsInTrolley.Clear ();

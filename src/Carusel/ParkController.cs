@@ -496,10 +496,10 @@ namespace Carusel
                     if (currentCarusel != null) currentCarusel.Tap(g);
                     else
                     {
-                        // In the park, a tap on anything other than a ride button leaves ca null.
+                        // In the park, a tap on anything other than a ride button leaves rideButton null.
                         // The resulting exception is caught and ignored below.
-                        var ca = g.pickedObject.GetComponent<SelectCarouselButton>();
-                        SelectCarusel(ca.Name);
+                        var rideButton = g.pickedObject.GetComponent<SelectCarouselButton>();
+                        SelectCarusel(rideButton.Name);
                     }
                 }
             }
