@@ -11,7 +11,7 @@ namespace Supermarket
         public override void Joy()
         {
             base.Joy();
-            // Int range 1..2 exclusive always yields 1, so only clip 1 plays here.
+            // Int Random.Range excludes 3, so clips 1 and 2 are chosen.
             AudioController.Play("laught_Hippo_" + Random.Range(1,3)).Group(StreamGroup.VOICE).Pitch(Random.Range(0.95f, 1.05f)).Start();
         }
         public override void Laugh()
