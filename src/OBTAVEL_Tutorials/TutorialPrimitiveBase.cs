@@ -41,7 +41,7 @@ namespace OBTAVEL_Tutorials
         /// </summary>
         protected TweenParams tParams()
         {
-            var parameters = new TweenParams()
+            return new TweenParams()
                 .OnStart(() => {
                     StartCallbacks(onStartCallbacks);
                 })
@@ -65,7 +65,6 @@ namespace OBTAVEL_Tutorials
                 .SetUpdate(unscaledTime)
                 .SetDelay(delay)
                 .SetSpeedBased(speedBased);
-            return parameters;
         }
         protected virtual void DefineAnimation() { }
         protected virtual void CreateTweens() { }
